@@ -280,7 +280,7 @@ public class Tutorial_Tablet : MonoBehaviour {
 		{
 			// Three Find calls every frame; throws if Goal or GoalTrigger is missing from the
 			// scene.
-			if( GameObject.Find("Goal").GetComponent<Goal>().GetGoalStatus() == Goal.GoalState.Icomplete
+			if( GameObject.Find("Goal").GetComponent<Goal>().GetGoalStatus() == GoalStatus.NONE
 			    && GameObject.Find("GoalTrigger").GetComponent<GoalTrigger>().charged == false
 			    && GameObject.Find("GoalTrigger").GetComponent<GoalTrigger>().touch == true)
 			{
@@ -321,7 +321,7 @@ public class Tutorial_Tablet : MonoBehaviour {
 		{
 			// Going back to 6 is blocked once the rotate video has played, so the loop through 6
 			// to 8 can show it at most once.
-			if(GameObject.Find("Goal").GetComponent<Goal>().GetGoalStatus() == Goal.GoalState.Icomplete && movie != images4)
+			if(GameObject.Find("Goal").GetComponent<Goal>().GetGoalStatus() == GoalStatus.NONE && movie != images4)
 			{
 				step = 6;
 			}
