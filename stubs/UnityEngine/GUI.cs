@@ -1,5 +1,6 @@
 // Stands in for the Unity engine: the immediate-mode GUI. It draws nothing; each call records a
-// line (kind, rect on the screen, texture path or text) and a Button answers a press inside it.
+// line (kind, rect on the screen, texture path or text) and the first Button or TextField under a
+// press in a frame takes it.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -34,6 +35,7 @@ namespace UnityEngine
 		public static int depth;
 		internal static int focus = -1;
 		static int control;
+		static bool used;
 		static Vector2 offset;
 		static readonly Stack<Vector2> groups = new Stack<Vector2>();
 
@@ -41,6 +43,7 @@ namespace UnityEngine
 		{
 			Runtime.Drawn = new List<string>();
 			control = 0;
+			used = false;
 			offset = Vector2.zero;
 			groups.Clear();
 		}
@@ -56,7 +59,7 @@ namespace UnityEngine
 		static bool Pressed(Rect screen)
 		{
 			Vector2 p = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
-			return Input.GetMouseButtonDown(0) && screen.Contains(p);
+			return !used && (used = Input.GetMouseButtonDown(0) && screen.Contains(p));
 		}
 
 		public static bool Button(Rect position, Texture image) { return Pressed(Record("Button", position, image)); }

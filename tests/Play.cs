@@ -1,0 +1,21 @@
+using System;
+using System.IO;
+using System.Text;
+
+/// <summary>Runs the player in-process on a list of commands and returns all that it printed.</summary>
+static class Play
+{
+	public static string Run(string args, params string[] commands)
+	{
+		string data = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+		return In(data, args, commands);
+	}
+
+	public static string In(string data, string args, params string[] commands)
+	{
+		StringBuilder output = new StringBuilder();
+		string[] options = (args + " --data " + data).Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		Player.Run(options, new StringReader(string.Join("\n", commands)), line => output.AppendLine(line));
+		return output.ToString();
+	}
+}
