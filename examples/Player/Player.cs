@@ -28,6 +28,7 @@ public static class Player
 		Scenes.login = !options.Contains("--no-login");
 		Application.platform = Scenes.tablet ? RuntimePlatform.Android : RuntimePlatform.WindowsPlayer;
 		Runtime.RegisterScenes(Scenes.Names(), Scenes.Build);
+		Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
 		Runtime.LoadNow(0);
 		string line;
 		while (!Runtime.QuitRequested && (line = input.ReadLine()) != null)
@@ -70,14 +71,16 @@ public static class Player
 			case "untouch": Input.SetTouch(int.Parse(w[1]), null); Frames(1); break;
 			case "load": Runtime.LoadNow(Array.FindIndex(Scenes.Names(), s => s.Equals(w[1], StringComparison.OrdinalIgnoreCase))); break;
 			case "screen": Runtime.Drawn.ForEach(output); break;
-			case "show": Show(w[1], output); break;
+			case "show": Show(line.Substring(5), output); break;
 			default: output("unknown command: " + w[0]); break;
 		}
 	}
 
 	static void Show(string name, Action<string> output)
 	{
-		GameObject go = Runtime.FindAny(name);
+		string[] path = name.Split(new[] { '/' }, 2);
+		GameObject go = Runtime.FindAny(path[0]);
+		if (go != null && path.Length > 1) go = go.transform.FindChild(path[1]) == null ? null : go.transform.FindChild(path[1]).gameObject;
 		if (go == null) { output(name + ": none"); return; }
 		List<string> children = new List<string>();
 		foreach (Transform child in go.transform) children.Add(child.name);
@@ -101,6 +104,11 @@ public static class Player
 
 	static string Text(object value)
 	{
+		if (value is Material)
+		{
+			Material m = (Material)value;
+			return "{texture=" + Text(m.mainTexture) + " color=" + m.color + " offset=" + m.mainTextureOffset + "}";
+		}
 		if (value is UnityEngine.Object) return (UnityEngine.Object)value ? ((UnityEngine.Object)value).name : "null";
 		if (value is string || value == null) return value == null ? "null" : "\"" + value + "\"";
 		if (value is IEnumerable)

@@ -9,6 +9,7 @@ using UnityEngine;
 public static class Scenes
 {
 	public static bool tablet, login;
+	static readonly Dictionary<string, int[]> levels = new Dictionary<string, int[]>();
 
 	static readonly string[] menus = { "Start", "Menu_Main", "Menu_tiers", "Intro_PC", "Intro_Tablet", "Ending_PC", "Ending_Tablet", "Tier_1", "Tier_2", "Tier_3", "Tier_4" };
 
@@ -21,7 +22,10 @@ public static class Scenes
 			XmlDocument xml = new XmlDocument();
 			xml.Load(Path.Combine(Runtime.ResourcesPath, file));
 			foreach (XmlNode level in xml.GetElementsByTagName("Level"))
+			{
 				if (!names.Contains(level.InnerText)) names.Add(level.InnerText);
+				levels[level.InnerText] = new[] { int.Parse(level.ParentNode.Attributes["order"].Value), int.Parse(level.Attributes["order"].Value) };
+			}
 		}
 		return names.ToArray();
 	}
@@ -73,6 +77,7 @@ public static class Scenes
 			case "Ending_Tablet": Camera(); Add<Ending_Tablet>(Make("Ending")); break;
 			default:
 				if (scene.StartsWith("Tier_")) Add<MenuLevels>(Make("MenuLevels"), m => m.tierScene = scene);
+				else Level(scene);
 				break;
 		}
 	}
@@ -84,5 +89,126 @@ public static class Scenes
 		camera.transform.position = new Vector3(0, 0, -20);
 		Add<Camera>(camera);
 		return camera;
+	}
+
+	static GameObject Box(string name, float x, float y, float w, float h, Transform parent = null, bool trigger = false)
+	{
+		GameObject go = Make(name, x, y, parent);
+		go.transform.localScale = new Vector3(w, h, 1);
+		Add<BoxCollider>(go, c => c.isTrigger = trigger);
+		return go;
+	}
+
+	static Rigidbody Body(GameObject go, bool kinematic = false)
+	{
+		return Add<Rigidbody>(go, r => { r.isKinematic = kinematic; r.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY; });
+	}
+
+	static GameObject Part(string name, Transform parent, float x = 0, float y = 0, bool visible = true)
+	{
+		GameObject go = Make(name, parent.position.x + x, parent.position.y + y, parent);
+		Add<MeshRenderer>(go, r => r.enabled = visible);
+		return go;
+	}
+
+	// A block prefab for the shelf: tagged Blocks, child 0 its light point.
+	static GameObject Block(string name, float w, float h)
+	{
+		return Runtime.Prefab(name, go =>
+		{
+			go.tag = "Blocks";
+			go.transform.localScale = new Vector3(w, h, 1);
+			Body(go, true);
+			Add<BoxCollider>(go);
+			Add<BlockCollision>(go);
+			Add<AudioSource>(go);
+			GameObject light = Part("LightPoint", go.transform, 0, h / 2 - 0.2f, false);
+			light.tag = "Light";
+			light.transform.localScale = new Vector3(0.2f / w, 0.2f / h, 1);
+			Add<BoxCollider>(light, c => c.isTrigger = true);
+		});
+	}
+
+	static GUISkin Skin() { return new GUISkin { name = "skin", customStyles = new[] { new GUIStyle(), new GUIStyle(), new GUIStyle() } }; }
+
+	static GameObject MainCamera()
+	{
+		GameObject camera = Camera();
+		if (!tablet) Add<CursorChange>(camera, c => c.cursorImage = new Texture2D(64, 64) { name = "cursor" });
+		return camera;
+	}
+
+	// A level in which blocks are built into a tower: a build level, an earthquake level or a tutorial.
+	static void BuildLevel(string scene)
+	{
+		GameObject camera = MainCamera();
+		if (tablet)
+		{
+			GameObject touch = Make("TouchEffect");
+			Add<ParticleEmitter>(touch);
+			Add<TouchEffect>(touch);
+			Add<AndroidRawInput>(Make("AndroidRawInput"));
+		}
+		GameObject world = Make("World");
+		Add<Drag>(world);
+		Add<MyAnimationMrg>(world, m => { m.switchMaterial = new Material { name = "AlienFade" }; m.UFOBeamMaterial = new Material { name = "UFOBeam" }; });
+		Add<CenterOfMassInGame>(world);
+		Add<LevelInfo>(world, l => { l.Tier = levels[scene][0]; l.Level = levels[scene][1]; });
+		Add<ScreenScroll>(world, s => { s.LimitButtom = Make("LimitBottom", 0, -6); s.LimitTop = Make("LimitTop", 0, 8); });
+
+		GameObject ground = Box("Ground", 0, -4.5f, 14, 1);
+		Add<ShakeTheGround>(ground);
+		Make("shelf", -3.75f, 4);
+		GameObject inventory = Make("NewInventory");
+		Add<NewInventory>(inventory, n =>
+		{
+			n.typeOfItems = new[] { Block("Block", 1, 1), Block("Plank", 2, 0.5f) };
+			n.numberOfItems = new[] { 4, 2 };
+			n.spawnPositions = new[] { new Vector3(-5, 4, 0), new Vector3(-2.5f, 4, 0) };
+		});
+
+		GameObject goal = Make("Goal", 4.5f, -3.5f);
+		Add<Goal>(goal);
+		GameObject alien = Box("Alien", 4.5f, -3.5f, 1, 1, goal.transform);
+		Add<Animation>(alien);
+		Add<AlienCollision>(alien);
+		Part("Alien", alien.transform);
+		Part("ForceField", alien.transform);
+		Add<GoalTrigger>(Box("GoalTrigger", 2, -0.5f, 2, 2, null, true), g => g.shakeMode = scene.StartsWith("quake"));
+
+		GameObject ufo = Box("UFO", -5.5f, -3.7f, 1, 0.6f);
+		ufo.tag = "UFO";
+		Body(ufo);
+		Add<AudioSource>(ufo);
+		Add<UFOCollision>(ufo);
+		Add<CollisionSound>(ufo);
+		Add<Animation>(ufo);
+		GameObject core = Make("bUFOcore", -5.5f, -3.7f, ufo.transform);
+		Add<AnimatedTextureUV>(Part("UFO_lights", Part("bUFObody", core.transform).transform));
+
+		GameObject tutorial = null;
+		if (scene.StartsWith("s_tutorial"))
+		{
+			tutorial = Make("Tutorial");
+			if (tablet) Add<Tutorial_Tablet>(tutorial); else Add<Tutorial_PC>(tutorial);
+		}
+		GameObject list = Make("CheckPointList", 0, 0, tutorial == null ? null : tutorial.transform);
+		Add<CheckPointList>(list);
+		GameObject bolt = Runtime.Prefab("LightningBolt", go => Add<LightningBolt>(go));
+		foreach (float x in new[] { -2f, 2f })
+		{
+			GameObject point = Box("CheckPoint" + (x < 0 ? 1 : 2), x, -3.5f, 1, 1, list.transform, true);
+			Add<CheckPointTrigger>(point, c => c.lighntingBolt = bolt);
+			Add<ParticleEmitter>(point);
+			Add<ParticleAnimator>(point);
+		}
+		GameObject gui = Make("GUIInGame");
+		Add<GUIInGame>(gui, g => { g.customSkin = Skin(); g.counterStyle = new GUIStyle(); g.pauseStyle = new GUIStyle(); });
+		Add<AudioSource>(gui);
+	}
+
+	static void Level(string scene)
+	{
+		if (levels.ContainsKey(scene)) BuildLevel(scene);
 	}
 }

@@ -104,6 +104,7 @@ namespace UnityEngine
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
 		public Vector3 size { get { return extents * 2; } }
+		public override string ToString() { return "center " + center + " size " + size; }
 	}
 
 	public sealed class Mesh : Object { public Bounds bounds; }

@@ -44,6 +44,12 @@ namespace UnityEngine
 			Runtime.Drawn = new List<string>();
 			control = 0;
 			used = false;
+			BeginCall();
+		}
+
+		// Each OnGUI starts outside any group, as a group left open by a failed call ends with it.
+		internal static void BeginCall()
+		{
 			offset = Vector2.zero;
 			groups.Clear();
 		}

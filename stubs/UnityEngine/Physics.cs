@@ -1,6 +1,7 @@
 // Stands in for the Unity engine: plain box physics and an orthographic camera. Colliders are
 // axis-aligned boxes (rotation left out), raycasts pass through triggers, a free body falls
-// straight down until it rests on a collider below it, and a spring joint carries its body.
+// straight down until it rests on a collider below it, and a spring joint carries its body
+// (in the plane, where its z is frozen).
 // There are no forces, no turning, no sliding and no bounce.
 using System;
 using System.Collections.Generic;
@@ -99,7 +100,7 @@ namespace UnityEngine
 			foreach (Collider c in Active<Collider>())
 			{
 				float d;
-				if (c.isTrigger || !Hit(c.bounds, origin, direction, out d) || d > best) continue;
+				if (c.isTrigger || !Hit(c.bounds, origin, direction, out d) || d > best || d == best && hitInfo.collider != null) continue;
 				best = d;
 				hitInfo = new RaycastHit { collider = c, distance = d, point = origin + direction * d };
 			}
@@ -137,7 +138,9 @@ namespace UnityEngine
 			foreach (SpringJoint j in Active<SpringJoint>())
 				if (j.connectedBody && !j.connectedBody.isKinematic)
 				{
-					j.connectedBody.transform.position = j.transform.position;
+					Vector3 to = j.transform.position;
+					if ((j.connectedBody.constraints & RigidbodyConstraints.FreezePositionZ) != 0) to.z = j.connectedBody.transform.position.z;
+					j.connectedBody.transform.position = to;
 					held.Add(j.connectedBody);
 				}
 			List<Collider> colliders = Active<Collider>();
@@ -147,6 +150,7 @@ namespace UnityEngine
 			SendContacts(colliders);
 		}
 
+		// Falls onto the highest collider under the box, or is lifted onto one that has risen into it.
 		static void Fall(Rigidbody body, List<Collider> colliders)
 		{
 			Collider own = body.GetComponent<Collider>();
@@ -157,13 +161,13 @@ namespace UnityEngine
 			{
 				if (c.isTrigger || c.attachedRigidbody == body) continue;
 				Bounds other = c.bounds;
-				if (other.max.y <= box.min.y + Touch && other.min.x < box.max.x - Touch && box.min.x < other.max.x - Touch && Overlap(box, other, false, false))
+				if (other.min.y < box.min.y + Touch && other.min.x < box.max.x - Touch && box.min.x < other.max.x - Touch && Overlap(box, other, false, false))
 					floor = Math.Max(floor, other.max.y);
 			}
 			body.fallSpeed += Gravity * Time.deltaTime;
 			float drop = Math.Min(body.fallSpeed * Time.deltaTime, box.min.y - floor);
-			if (drop <= 0) { body.fallSpeed = 0; return; }
-			body.transform.position += Vector3.down * drop;
+			if (drop <= 0) body.fallSpeed = 0;
+			if (drop != 0) body.transform.position += Vector3.down * drop;
 		}
 
 		static void SendContacts(List<Collider> colliders)
