@@ -207,8 +207,81 @@ public static class Scenes
 		Add<AudioSource>(gui);
 	}
 
+	// The mini games' UFO, hovering until it is put down, with its sparks off.
+	static void MiniGameUfo()
+	{
+		GameObject ufo = Box("UFO_active", 0, 3, 1, 0.6f);
+		Body(ufo);
+		Add<UFOCollision>(ufo);
+		Add<Animation>(ufo);
+		GameObject sparks = Make("Sparks", 0, 3, ufo.transform);
+		Add<ParticleEmitter>(sparks, p => p.enabled = false);
+		Add<ParticleEmitter>(Make("SparkSecondary", 0, 3, sparks.transform), p => p.enabled = false);
+		GameObject gui = Make("GUIInGame");
+		Add<GUIInGame>(gui, g => { g.customSkin = Skin(); g.counterStyle = new GUIStyle(); g.pauseStyle = new GUIStyle(); });
+		Add<AudioSource>(gui);
+		Camera();
+	}
+
+	static GameObject TowerBlock(string tag, float x, float y, Transform parent, bool top = false)
+	{
+		GameObject block = Box(tag + "Block", x, y, 1, 1, parent);
+		block.tag = tag;
+		Body(block);
+		if (top) Add<MeshFilter>(block, m => m.mesh = new Mesh { bounds = new Bounds(Vector3.zero, Vector3.one) });
+		return block;
+	}
+
+	// A tower-select comparison: a stable wide tower and an unstable tall one.
+	static void SelectLevel(string scene)
+	{
+		GameObject world = Make("World");
+		Add<TowerSelect>(world);
+		GameObject ground = Box("Ground", 0, -4.5f, 14, 1);
+		Add<ShakeTheGround>(ground);
+		Add<TheMath>(ground, m => { m.TowerTag1 = "Stable"; m.TowerTag2 = "Unstable"; });
+		GameObject stable = Make("Tower01", -3, -3);
+		stable.tag = "Stable";
+		GameObject unstable = Make("Tower02", 3, -2.5f);
+		unstable.tag = "Unstable";
+		foreach (GameObject block in new[] { TowerBlock("Tower1", -3.5f, -3.5f, stable.transform), TowerBlock("Tower1", -2.5f, -3.5f, stable.transform),
+			TowerBlock("TopTower1", -3, -2.5f, stable.transform, true), TowerBlock("Tower2", 3, -3.5f, unstable.transform),
+			TowerBlock("Tower2", 3, -2.5f, unstable.transform), TowerBlock("TopTower2", 3, -1.5f, unstable.transform, true) })
+			Add<BlockCollision>(block);
+		MiniGameUfo();
+		GameObject marks = Make("MarksMiniGame", 0, 1);
+		Make("questionMark_Minigame", 0, 1, marks.transform);
+		foreach (string arrow in new[] { "High", "Low" })
+		{
+			GameObject holder = Make("Arrow_" + arrow, arrow == "High" ? -3 : 3, 1, marks.transform);
+			Add<Animation>(holder, a => a.Play("bounce_" + arrow));
+			Make("b_Arrow" + arrow, arrow == "High" ? -3 : 3, 1, holder.transform);
+		}
+		if (scene == Array.Find(Names(), n => n.EndsWith("cc"))) Add<MiniGameTutorial>(Make("MiniGameTutorial"));
+	}
+
+	// A block-removal mini game: a tower whose side blocks may go and whose middle holds up the top.
+	static void RemoveLevel()
+	{
+		Make("World");
+		Add<TowerRemove>(Make("Level"), t => { t.numberBlocks = 6; t.numberMinimumTower = 3; t.underHeight = -2; });
+		Box("Ground", 0, -4.5f, 14, 1);
+		GameObject tower = Make("Tower", 0, -3);
+		TowerBlock("needed", 0, -3.5f, tower.transform);
+		TowerBlock("needed", 0, -2.5f, tower.transform);
+		TowerBlock("top", 0, -1.5f, tower.transform, true);
+		TowerBlock("basic", -1, -3.5f, tower.transform);
+		TowerBlock("superficial", -1, -2.5f, tower.transform);
+		TowerBlock("unneeded", 1, -3.5f, tower.transform);
+		TowerBlock("unneeded", 1, -2.5f, tower.transform);
+		MiniGameUfo();
+	}
+
 	static void Level(string scene)
 	{
-		if (levels.ContainsKey(scene)) BuildLevel(scene);
+		if (!levels.ContainsKey(scene)) return;
+		if (scene.EndsWith("cc")) SelectLevel(scene);
+		else if (scene.StartsWith("mini")) RemoveLevel();
+		else BuildLevel(scene);
 	}
 }

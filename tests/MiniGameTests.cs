@@ -1,0 +1,58 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+
+public class MiniGameTests
+{
+	static string Log(string data) { return string.Concat(Directory.GetFiles(Path.Combine(data, "Logs")).Select(File.ReadAllText)); }
+
+	[Fact]
+	public void TheUfoPutDownOnTheChosenTowerWinsOnTheStableOneOnly()
+	{
+		string data = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString());
+		string stable = Play.In(data, "--no-login", "frames 2", "load select_02cc", "frames 30", "show Ground", "click 512 200", "frames 2", "show Ground",
+			"click 282 576", "wait 6.2", "show UFO_active", "screen", "click 512 384", "frames 2");
+		Assert.Contains("Stable  0.46837497, 3", stable);
+		Assert.Contains("horizonOffset=0.039131347 verticalOffset=0.039131347", stable);
+		Assert.Contains("ComparisonSelection\tStable", Log(data));
+		Assert.Single(Log(data).Split("ComparisonSelection").Skip(1));
+		Assert.Contains("UFO_active active True tag Untagged position (-3.00, -1.70, 0.00)", stable);
+		Assert.Contains("scene mini_02", stable);
+		string unstable = Play.Run("--no-login", "frames 2", "load select_02cc", "frames 30", "click 742 499", "wait 6.2", "show Sparks", "screen");
+		Assert.Contains("Sparks active True tag Untagged position (3.00, -0.70, 0.00) z 0.0 children [SparkSecondary]\n  ParticleEmitter enabled=True", unstable.Replace("\r", ""));
+		Assert.Contains("Buttons/next", unstable);
+	}
+
+	[Fact]
+	public void TheTutorialShakesShowsTheMarksAndOnlyThenTakesAClick()
+	{
+		string data = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString());
+		string play = Play.In(data, "--no-login", "frames 2", "load select_01cc", "wait 2.1", "show Main Camera", "click 282 576", "wait 2", "show UFO_active",
+			"show MarksMiniGame/questionMark_Minigame", "show World", "wait 5", "show World", "show MarksMiniGame/Arrow_Low/b_ArrowLow", "click 282 576", "frames 2");
+		Assert.Contains("Main Camera active True tag MainCamera position (0.00, 0.20, -20.00)", play);
+		Assert.Contains("playing=\"hover_left_right\"", play);
+		Assert.Contains("questionMark_Minigame active True", play);
+		Assert.Contains("TowerSelect enabled=False", play);
+		Assert.Contains("TowerSelect enabled=True", play);
+		Assert.Contains("b_ArrowLow active True", play);
+		Assert.Single(Log(data).Split("ComparisonSelection").Skip(1));
+	}
+
+	[Fact]
+	public void RemovingSideBlocksWinsAndTheTopFallingLoses()
+	{
+		string data = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString());
+		string won = Play.In(data, "--no-login", "frames 2", "load mini_01", "frames 5", "click 300 300", "click 435 653", "frames 2", "screen",
+			"click 435 576", "click 589 576", "click 589 653", "frames 3", "show UFO_active", "click 512 384", "frames 2");
+		Assert.Contains("Label 68 51 68 68 Buttons/counter3", won);
+		Assert.Contains("BlockRemoved\tbasicBlock basic (-1.00, -3.50, 0.00) 0.0\n", Log(data).Replace("\r", ""));
+		Assert.Contains("BlocksRemaining\t6", Log(data));
+		Assert.Equal(4, Log(data).Split("BlockRemoved").Length - 1);
+		Assert.Contains("FinalState\tSuccess", Log(data));
+		Assert.Contains("playing=\"take off\"", won);
+		Assert.Contains("scene build_03", won);
+		string lost = Play.Run("--no-login", "frames 2", "load mini_01", "frames 5", "click 512 576", "frames 30", "show UFO_active", "show Sparks");
+		Assert.Contains("UFO_active active True tag Untagged position (0.00, -0.50, 0.00)", lost);
+		Assert.Contains("Sparks active True tag Untagged position (0.00, -0.50, 0.00) z 0.0 children [SparkSecondary]\n  ParticleEmitter enabled=True", lost.Replace("\r", ""));
+	}
+}
