@@ -27,6 +27,7 @@ public static class Scenes
 				levels[level.InnerText] = new[] { int.Parse(level.ParentNode.Attributes["order"].Value), int.Parse(level.Attributes["order"].Value) };
 			}
 		}
+		names.Add("ClickVanish");
 		return names.ToArray();
 	}
 
@@ -75,6 +76,7 @@ public static class Scenes
 			case "Intro_Tablet": Camera(); Add<Intro_Tablet>(Make("Intro")); break;
 			case "Ending_PC": Camera(); Add<Ending_PC>(Make("Ending")); break;
 			case "Ending_Tablet": Camera(); Add<Ending_Tablet>(Make("Ending")); break;
+			case "ClickVanish": ClickVanishScene(); break;
 			default:
 				if (scene.StartsWith("Tier_")) Add<MenuLevels>(Make("MenuLevels"), m => m.tierScene = scene);
 				else Level(scene);
@@ -149,6 +151,7 @@ public static class Scenes
 			Add<TouchEffect>(touch);
 			Add<AndroidRawInput>(Make("AndroidRawInput"));
 		}
+		EventCapture();
 		GameObject world = Make("World");
 		Add<Drag>(world);
 		Add<MyAnimationMrg>(world, m => { m.switchMaterial = new Material { name = "AlienFade" }; m.UFOBeamMaterial = new Material { name = "UFOBeam" }; });
@@ -174,7 +177,7 @@ public static class Scenes
 		Add<AlienCollision>(alien);
 		Part("Alien", alien.transform);
 		Part("ForceField", alien.transform);
-		Add<GoalTrigger>(Box("GoalTrigger", 2, -0.5f, 2, 2, null, true), g => g.shakeMode = scene.StartsWith("quake"));
+		Add<GoalTrigger>(Box("GoalTrigger", 2, 0.5f, 2, 7.2f, null, true), g => g.shakeMode = scene.StartsWith("quake"));
 
 		GameObject ufo = Box("UFO", -5.5f, -3.7f, 1, 0.6f);
 		ufo.tag = "UFO";
@@ -202,10 +205,17 @@ public static class Scenes
 			Add<ParticleEmitter>(point);
 			Add<ParticleAnimator>(point);
 		}
+		InGame();
+	}
+
+	static void InGame()
+	{
 		GameObject gui = Make("GUIInGame");
 		Add<GUIInGame>(gui, g => { g.customSkin = Skin(); g.counterStyle = new GUIStyle(); g.pauseStyle = new GUIStyle(); });
 		Add<AudioSource>(gui);
 	}
+
+	static void EventCapture() { Add<ScreenCapture>(Make("EventCapture"), c => c.screenshotEnable = true); }
 
 	// The mini games' UFO, hovering until it is put down, with its sparks off.
 	static void MiniGameUfo()
@@ -217,9 +227,7 @@ public static class Scenes
 		GameObject sparks = Make("Sparks", 0, 3, ufo.transform);
 		Add<ParticleEmitter>(sparks, p => p.enabled = false);
 		Add<ParticleEmitter>(Make("SparkSecondary", 0, 3, sparks.transform), p => p.enabled = false);
-		GameObject gui = Make("GUIInGame");
-		Add<GUIInGame>(gui, g => { g.customSkin = Skin(); g.counterStyle = new GUIStyle(); g.pauseStyle = new GUIStyle(); });
-		Add<AudioSource>(gui);
+		InGame();
 		Camera();
 	}
 
@@ -264,6 +272,7 @@ public static class Scenes
 	static void RemoveLevel()
 	{
 		Make("World");
+		EventCapture();
 		Add<TowerRemove>(Make("Level"), t => { t.numberBlocks = 6; t.numberMinimumTower = 3; t.underHeight = -2; });
 		Box("Ground", 0, -4.5f, 14, 1);
 		GameObject tower = Make("Tower", 0, -3);
@@ -275,6 +284,21 @@ public static class Scenes
 		TowerBlock("unneeded", 1, -3.5f, tower.transform);
 		TowerBlock("unneeded", 1, -2.5f, tower.transform);
 		MiniGameUfo();
+	}
+
+	// Tower blocks that a press detaches (ClickVanish), with no Drag to take the same press.
+	static void ClickVanishScene()
+	{
+		Camera();
+		Box("Ground", 0, -4.5f, 14, 1);
+		Add<Tower>(Make("Tower"));
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject block = Box("TowerBlock0" + (i + 1), 0, -3.5f + i, 1, 1);
+			block.tag = "Tower";
+			Body(block);
+			Add<ClickVanish>(block);
+		}
 	}
 
 	static void Level(string scene)

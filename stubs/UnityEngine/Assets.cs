@@ -51,9 +51,56 @@ namespace UnityEngine
 		public int height { get { return h; } }
 	}
 
+	public enum TextureFormat { RGB24 }
+
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height) { w = width; h = height; }
+		byte[] pixels;
+
+		public Texture2D(int width, int height) { w = width; h = height; pixels = new byte[w * h * 3]; }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+
+		/// <summary>Copies the screen's pixels, which are blank: the stand-in draws nothing.</summary>
+		public void ReadPixels(Rect source, int destX, int destY) { pixels = new byte[w * h * 3]; }
+
+		public void Apply() { }
+
+		/// <summary>The pixels as a PNG file: 8-bit RGB, rows unfiltered.</summary>
+		public byte[] EncodeToPNG()
+		{
+			MemoryStream rows = new MemoryStream();
+			using (System.IO.Compression.ZLibStream z = new System.IO.Compression.ZLibStream(rows, System.IO.Compression.CompressionLevel.Fastest, true))
+				for (int y = 0; y < h; y++)
+				{
+					z.WriteByte(0);
+					z.Write(pixels, y * w * 3, w * 3);
+				}
+			MemoryStream png = new MemoryStream();
+			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+			Chunk(png, "IHDR", new byte[] { (byte)(w >> 24), (byte)(w >> 16), (byte)(w >> 8), (byte)w, (byte)(h >> 24), (byte)(h >> 16), (byte)(h >> 8), (byte)h, 8, 2, 0, 0, 0 });
+			Chunk(png, "IDAT", rows.ToArray());
+			Chunk(png, "IEND", new byte[0]);
+			return png.ToArray();
+		}
+
+		static void Chunk(Stream png, string type, byte[] data)
+		{
+			byte[] body = new byte[4 + data.Length];
+			System.Text.Encoding.ASCII.GetBytes(type, 0, 4, body, 0);
+			data.CopyTo(body, 4);
+			uint crc = 0xffffffff;
+			foreach (byte b in body)
+			{
+				crc ^= b;
+				for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xedb88320 ^ (crc >> 1) : crc >> 1;
+			}
+			crc ^= 0xffffffff;
+			Big(png, (uint)data.Length);
+			png.Write(body, 0, body.Length);
+			Big(png, crc);
+		}
+
+		static void Big(Stream s, uint v) { s.Write(new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v }, 0, 4); }
 	}
 
 	public sealed class MovieTexture : Texture
