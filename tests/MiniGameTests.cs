@@ -55,4 +55,18 @@ public class MiniGameTests
 		Assert.Contains("UFO_active active True tag Untagged position (0.00, -0.50, 0.00)", lost);
 		Assert.Contains("Sparks active True tag Untagged position (0.00, -0.50, 0.00) z 0.0 children [SparkSecondary]\n  ParticleEmitter enabled=True", lost.Replace("\r", ""));
 	}
+
+	[Fact]
+	public void TheEndOfATierUnlocksTheNextAndTheLastLevelLeadsToTheEnding()
+	{
+		string data = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString());
+		string[] win = { "frames 5", "click 435 653", "click 435 576", "click 589 576", "click 589 653", "frames 3", "click 512 384", "frames 2" };
+		string play = Play.In(data, "--no-login", new[] { "frames 2", "load mini_01" }.Concat(win).Concat(new[] { "load mini_03" }).Concat(win).Concat(new[] { "show MusicManager" }).ToArray());
+		Assert.Contains("scene build_03", play);
+		Assert.Contains("scene Ending_PC", play);
+		Assert.Contains("music=False", play);
+		string saved = File.ReadAllText(Path.Combine(data, "StreamingAssets", "levelSequence.xml"));
+		Assert.Contains("<Tier name=\"Tier_3\" order=\"3\" size=\"3\" unlock=\"1\"", saved);
+		Assert.Contains("<Tier name=\"Tier_4\" order=\"4\" size=\"3\" unlock=\"0\"", saved);
+	}
 }

@@ -172,7 +172,7 @@ namespace UnityEngine
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
 	}
 
-	public enum WrapMode { Default, Once, Loop }
+	public enum WrapMode { Default, Once }
 	public enum PlayMode { StopSameLayer, StopAll }
 
 	public sealed class AnimationState { public float speed = 1; }

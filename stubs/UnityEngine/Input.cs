@@ -6,13 +6,11 @@ namespace UnityEngine
 {
 	public enum KeyCode { None, LeftArrow, RightArrow }
 	public enum RuntimePlatform { WindowsPlayer, Android }
-	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public struct Touch
 	{
 		public int fingerId;
 		public Vector2 position;
-		public TouchPhase phase;
 	}
 
 	public static class Input
@@ -54,7 +52,7 @@ namespace UnityEngine
 			int i = fingers.FindIndex(t => t.fingerId == fingerId);
 			if (i >= 0) fingers.RemoveAt(i);
 			if (position.HasValue)
-				fingers.Add(new Touch { fingerId = fingerId, position = position.Value, phase = i >= 0 ? TouchPhase.Moved : TouchPhase.Began });
+				fingers.Add(new Touch { fingerId = fingerId, position = position.Value });
 		}
 
 		internal static void EndFrame()

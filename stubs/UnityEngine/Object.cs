@@ -121,7 +121,6 @@ namespace UnityEngine
 
 		public static GameObject Find(string name)
 		{
-			if (name.Contains("/")) return null;
 			foreach (GameObject go in Runtime.AllObjects())
 				if (go.name == name && go.activeInHierarchy) return go;
 			return null;
