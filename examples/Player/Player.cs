@@ -69,7 +69,10 @@ public static class Player
 			case "type": Input.inputString = line.Substring(5); Frames(1); break;
 			case "touch": Input.SetTouch(int.Parse(w[1]), new Vector2(F(w[2]), Screen.height - F(w[3]))); Frames(1); break;
 			case "untouch": Input.SetTouch(int.Parse(w[1]), null); Frames(1); break;
-			case "load": Runtime.LoadNow(Array.FindIndex(Scenes.Names(), s => s.Equals(w[1], StringComparison.OrdinalIgnoreCase))); break;
+			case "load":
+				int index = Array.FindIndex(Scenes.Names(), s => s.Equals(w[1], StringComparison.OrdinalIgnoreCase));
+				if (index < 0) output("no scene " + w[1]); else Runtime.LoadNow(index);
+				break;
 			case "screen": Runtime.Drawn.ForEach(output); break;
 			case "show": Show(line.Substring(5), output); break;
 			default: output("unknown command: " + w[0]); break;
