@@ -19,7 +19,7 @@ public class CaptureAndMoveTests
 	[Fact]
 	public void WinsAndLossesSaveTheGameAreaOnlyWhileScreenshotsAreOn()
 	{
-		string data = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+		string data = Play.Folder();
 		string lost = Play.In(data, "--no-login", lose);
 		Assert.Contains("Button 448 320 128 128 Buttons/restart", lost);
 		Assert.Equal(3, lost.Split("scene quake_01").Length);
@@ -29,7 +29,7 @@ public class CaptureAndMoveTests
 		Assert.Equal(2, Directory.GetFiles(Path.Combine(data, "Screenshots")).Length);
 
 		Runtime.Reset();
-		Application.dataPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+		Application.dataPath = Play.Folder();
 		ScreenCapture off = new GameObject("EventCapture").AddComponent<ScreenCapture>();
 		off.ScreenShotPNG("Win");
 		Assert.False(Directory.Exists(Path.Combine(Application.dataPath, "Screenshots")));

@@ -33,7 +33,7 @@ public class LevelTests
 	[Fact]
 	public void APlacedBlockReportsItsFallAndTheCentreOfMass()
 	{
-		string data = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString());
+		string data = Play.Folder();
 		string play = Play.In(data, "--no-login", With(build, twoBlocks));
 		Assert.Contains("place 0.6875", play);
 		Assert.Contains("CenterOfMassChanged\t(2.01, -3.00, 0.00)\t2", Log(data));
@@ -42,12 +42,12 @@ public class LevelTests
 	[Fact]
 	public void ALightPointRestingInACheckpointChargesItAndTheChargedOnesBoltToTheUfo()
 	{
-		string data = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString());
+		string data = Play.Folder();
 		string play = Play.In(data, "--no-login", With(build, twoBlocks, ufo, new[] { "show CheckPoint1", "show CheckPoint2" }));
 		Assert.Contains("CheckpointActivated\tCheckPoint2", Log(data));
 		Assert.Contains("CheckPoint2 active True tag Untagged position (2.00, -3.50, 0.00) z 0.0 children [LightningBolt(Clone)]", play);
 		Assert.Contains("colorAnimation=[RGBA(1.000, 0.655, 0.655, 0.500)", play);
-		string moved = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString());
+		string moved = Play.Folder();
 		Play.In(moved, "--no-login", With(build, twoBlocks.Take(4).ToArray(), new[] { "press 666 652", "move 500 652", "release 500 652", "frames 10" }));
 		Assert.Contains("CheckpointDeactivated\tCheckPoint2", Log(moved));
 	}
@@ -61,7 +61,7 @@ public class LevelTests
 		Assert.Contains("scene quake_01", won);
 		string short_ = Play.Run("--no-login", With(build, twoBlocks, ufo, new[] { "wait 4", "screen" }));
 		Assert.DoesNotContain("Buttons/next", short_);
-		string data = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString());
+		string data = Play.Folder();
 		string quake = Play.In(data, "--no-login", With(new[] { "frames 2", "load quake_01", "frames 10" }, twoBlocks, thirdBlock, ufo, new[] { "wait 4", "screen", "wait 3", "screen" }));
 		Assert.Contains("EarthquakeStart\tTrue\t0.3\tTrue\t0.05", Log(data));
 		Assert.Contains("EndState\tTrue", Log(data));
@@ -71,11 +71,11 @@ public class LevelTests
 	[Fact]
 	public void ProgressIsSavedAndReadBackWithAndWithoutLogin()
 	{
-		string data = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString());
+		string data = Play.Folder();
 		Play.In(data, "--no-login", With(build, twoBlocks, thirdBlock, ufo, new[] { "wait 3" }));
 		Assert.Contains("atLevel=\"3\"", File.ReadAllText(Path.Combine(data, "StreamingAssets", "levelSequence.xml")));
 		Assert.Contains("Button 171 400 240 240 Buttons/level3", Play.In(data, "--no-login", "frames 2", "load Tier_1", "frames 1", "screen"));
-		string login = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString());
+		string login = Play.Folder();
 		Play.In(login, "", With(new[] { "frames 2", "click 450 365", "type Ann", "click 450 395", "type 101", "click 630 380", "frames 2", "load build_01", "frames 10" }, twoBlocks, thirdBlock, ufo, new[] { "wait 3" }));
 		Assert.Contains("id=\"101\" name=\"Ann\" condition=\"A\" startTier=\"1\" startLevel=\"3\"", File.ReadAllText(Path.Combine(login, "StreamingAssets", "playerIDList.xml")));
 	}
@@ -83,7 +83,7 @@ public class LevelTests
 	[Fact]
 	public void AnEarthquakeShakesTheGroundAndCameraThenPutsThemBack()
 	{
-		string data = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString());
+		string data = Play.Folder();
 		string play = Play.In(data, "--no-login", With(build, new[] { "key s", "frames 5", "show Ground", "show Main Camera", "show shelf", "show Block01", "wait 3", "show Ground", "show Main Camera" }));
 		Assert.Contains("Main Camera active True tag MainCamera position (0.00, 0.40, -20.00)", play);
 		Assert.Contains("shelf active False", play);
@@ -96,7 +96,7 @@ public class LevelTests
 	[Fact]
 	public void ThePauseMenuStopsTimeAndLeadsBackOrRestarts()
 	{
-		string data = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString());
+		string data = Play.Folder();
 		string play = Play.In(data, "--no-login", With(build, new[] { "click 30 730", "frames 20", "show World", "screen", "press 128 77", "release 128 77", "show Block01",
 			"click 30 730", "frames 20", "click 30 730", "frames 20", "click 100 735", "frames 2", "click 30 730", "frames 20", "click 160 735", "frames 2" }));
 		Assert.Contains("Drag enabled=False", play);

@@ -10,7 +10,7 @@ public class LoggingTests
 	static string Log(Action play)
 	{
 		Runtime.Reset();
-		Application.dataPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+		Application.dataPath = Play.Folder();
 		Runtime.Output = s => { };
 		Runtime.RegisterScenes(new[] { "a", "b", "c", "d", "e", "f", "level1" }, name => { });
 		play();

@@ -9,7 +9,7 @@ public class MiniGameTests
 	[Fact]
 	public void TheUfoPutDownOnTheChosenTowerWinsOnTheStableOneOnly()
 	{
-		string data = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString());
+		string data = Play.Folder();
 		string stable = Play.In(data, "--no-login", "frames 2", "load select_02cc", "frames 30", "show Ground", "click 512 200", "frames 2", "show Ground",
 			"click 282 576", "wait 6.2", "show UFO_active", "screen", "click 512 384", "frames 2");
 		Assert.Contains("Stable  0.46837497, 3", stable);
@@ -26,7 +26,7 @@ public class MiniGameTests
 	[Fact]
 	public void TheTutorialShakesShowsTheMarksAndOnlyThenTakesAClick()
 	{
-		string data = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString());
+		string data = Play.Folder();
 		string play = Play.In(data, "--no-login", "frames 2", "load select_01cc", "wait 2.1", "show Main Camera", "click 282 576", "wait 2", "show UFO_active",
 			"show MarksMiniGame/questionMark_Minigame", "show World", "wait 5", "show World", "show MarksMiniGame/Arrow_Low/b_ArrowLow", "click 282 576", "frames 2");
 		Assert.Contains("Main Camera active True tag MainCamera position (0.00, 0.20, -20.00)", play);
@@ -41,7 +41,7 @@ public class MiniGameTests
 	[Fact]
 	public void RemovingSideBlocksWinsAndTheTopFallingLoses()
 	{
-		string data = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString());
+		string data = Play.Folder();
 		string won = Play.In(data, "--no-login", "frames 2", "load mini_01", "frames 5", "click 300 300", "click 435 653", "frames 2", "screen",
 			"click 435 576", "click 589 576", "click 589 653", "frames 3", "show UFO_active", "click 512 384", "frames 2");
 		Assert.Contains("Label 68 51 68 68 Buttons/counter3", won);
@@ -59,7 +59,7 @@ public class MiniGameTests
 	[Fact]
 	public void TheEndOfATierUnlocksTheNextAndTheLastLevelLeadsToTheEnding()
 	{
-		string data = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString());
+		string data = Play.Folder();
 		string[] win = { "frames 5", "click 435 653", "click 435 576", "click 589 576", "click 589 653", "frames 3", "click 512 384", "frames 2" };
 		string play = Play.In(data, "--no-login", new[] { "frames 2", "load mini_01" }.Concat(win).Concat(new[] { "load mini_03" }).Concat(win).Concat(new[] { "show MusicManager" }).ToArray());
 		Assert.Contains("scene build_03", play);

@@ -13,9 +13,12 @@ public static class Scenes
 
 	static readonly string[] menus = { "Start", "Menu_Main", "Menu_tiers", "Intro_PC", "Intro_Tablet", "Ending_PC", "Ending_Tablet", "Tier_1", "Tier_2", "Tier_3", "Tier_4" };
 
-	/// <summary>The scenes in build order: the menus, then every level that a sequence names.</summary>
+	static string[] sceneNames;
+
+	/// <summary>The scenes in build order: the menus, then every level that a sequence names; read once.</summary>
 	public static string[] Names()
 	{
+		if (sceneNames != null) return sceneNames;
 		List<string> names = new List<string>(menus);
 		foreach (string file in new[] { "levelSequence.xml", "levelSequence_tablet.xml" })
 		{
@@ -28,7 +31,7 @@ public static class Scenes
 			}
 		}
 		names.Add("ClickVanish");
-		return names.ToArray();
+		return sceneNames = names.ToArray();
 	}
 
 	static GameObject Make(string name, float x = 0, float y = 0, Transform parent = null)
