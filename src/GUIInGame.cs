@@ -314,6 +314,7 @@ public class GUIInGame : MonoBehaviour {
 	
 	void BackToLevelMenu(){
 		Logger.Instance.ButtonClicked("BackButton");
+		Time.timeScale = 1;
 		SequenceLoader sl = GameObject.Find("SequenceLoader").GetComponent<SequenceLoader>();
 		Application.LoadLevel(sl.GetThisTier(Application.loadedLevelName));
 	}

@@ -62,8 +62,8 @@ public class MenuTiers : MonoBehaviour {
             if (levelName != null)
             {
                 Application.LoadLevel(levelName);
-                // Tier number is read as the single digit at index 5 of the tier scene name.
-                GameObject.Find("MusicManager").GetComponent<MusicBehaviour>().setTier(int.Parse(tierOrder[tierOrder.Length-1].Substring(5,1)));
+                // The last tier's number is the number of tiers, locked or not.
+                GameObject.Find("MusicManager").GetComponent<MusicBehaviour>().setTier(tierOrder.Length);
             }
 		}
 		// Key 4 jumps to the final tier's first level.
@@ -72,7 +72,7 @@ public class MenuTiers : MonoBehaviour {
             if (levelName != null)
             {
                 Application.LoadLevel(levelName);
-                GameObject.Find("MusicManager").GetComponent<MusicBehaviour>().setTier(int.Parse(tierOrder[tierOrder.Length - 1].Substring(5, 1)));
+                GameObject.Find("MusicManager").GetComponent<MusicBehaviour>().setTier(tierOrder.Length);
             }
 		}
 	}

@@ -1,10 +1,11 @@
 using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class LevelTests
 {
-	static readonly string[] build = { "frames 2", "load build_01", "frames 10" };
+	static readonly string[] build = { "load build_01", "frames 10" };
 	static readonly string[] twoBlocks = { "press 128 77", "move 666 600", "release 666 600", "frames 40", "press 128 77", "move 666 500", "release 666 500", "frames 40" };
 	static readonly string[] thirdBlock = { "press 128 77", "move 358 600", "release 358 600", "frames 40" };
 	static readonly string[] ufo = { "press 90 668", "move 666 420", "release 666 420", "frames 60" };
@@ -45,7 +46,7 @@ public class LevelTests
 		string data = Play.Folder();
 		string play = Play.In(data, "--no-login", With(build, twoBlocks, ufo, new[] { "show CheckPoint1", "show CheckPoint2" }));
 		Assert.Contains("CheckpointActivated\tCheckPoint2", Log(data));
-		Assert.Contains("CheckPoint2 active True tag Untagged position (2.00, -3.50, 0.00) z 0.0 children [LightningBolt(Clone)]", play);
+		Assert.Contains("CheckPoint2 active True tag Untagged position (2.00, -3.50, 0.00) z 0.0 scale (1.00, 1.00, 1.00) children [LightningBolt(Clone)]", play);
 		Assert.Contains("colorAnimation=[RGBA(1.000, 0.655, 0.655, 0.500)", play);
 		string moved = Play.Folder();
 		Play.In(moved, "--no-login", With(build, twoBlocks.Take(4).ToArray(), new[] { "press 666 652", "move 500 652", "release 500 652", "frames 10" }));
@@ -72,7 +73,9 @@ public class LevelTests
 	public void ProgressIsSavedAndReadBackWithAndWithoutLogin()
 	{
 		string data = Play.Folder();
-		Play.In(data, "--no-login", With(build, twoBlocks, thirdBlock, ufo, new[] { "wait 3" }));
+		string won = Play.In(data, "--no-login", With(build, twoBlocks, thirdBlock, ufo, new[] { "wait 3", "show MusicManager" }));
+		Assert.Contains("MusicBehaviour enabled=True", won);
+		Assert.DoesNotContain("Exception", won);
 		Assert.Contains("atLevel=\"3\"", File.ReadAllText(Path.Combine(data, "StreamingAssets", "levelSequence.xml")));
 		Assert.Contains("Button 171 400 240 240 Buttons/level3", Play.In(data, "--no-login", "frames 2", "load Tier_1", "frames 1", "screen"));
 		string login = Play.Folder();
@@ -98,12 +101,13 @@ public class LevelTests
 	{
 		string data = Play.Folder();
 		string play = Play.In(data, "--no-login", With(build, new[] { "click 30 730", "frames 20", "show World", "screen", "press 128 77", "release 128 77", "show Block01",
-			"click 30 730", "frames 20", "click 30 730", "frames 20", "click 100 735", "frames 2", "click 30 730", "frames 20", "click 160 735", "frames 2" }));
+			"click 30 730", "frames 20", "click 30 730", "frames 20", "click 100 735", "frames 2", "click 30 730", "frames 20", "click 160 735", "frames 2", "load Intro_Tablet", "wait 3.1", "screen" }));
 		Assert.Contains("Drag enabled=False", play);
 		Assert.Contains("Button 134 704 64 64 Buttons/back", play);
 		Assert.Contains("Block01 active True tag Blocks position (-5.00, 4.00, 0.00)", play);
 		Assert.Equal(3, play.Split("scene build_01").Length);
 		Assert.Contains("scene Tier_1", play);
+		Assert.Contains("Intro_Storyboard/Intro_2", play);
 		string log = Log(data);
 		Assert.Contains("ButtonClicked\tPausedButton", log);
 		Assert.Contains("ButtonClicked\tResumeButton", log);
@@ -141,10 +145,11 @@ public class LevelTests
 		string pc = Play.Run("--no-login", With(build, new[] { "move 300 200", "screen", "show Main Camera" }));
 		Assert.Contains("Label 300 200 16 16 cursor", pc);
 		string tablet = Play.Run("--no-login --tablet", "frames 2", "load build_01", "frames 2", "press 666 614", "show TouchEffect", "release 666 614",
-			"touch 0 100 100", "touch 1 200 100", "touch 1 100 200", "show AndroidRawInput");
+			"load build_02", "frames 2", "touch 0 100 100", "touch 1 200 100", "touch 1 100 200", "show AndroidRawInput");
 		Assert.Contains("TouchEffect active True tag Untagged position (2.01, -2.99, 0.00)", tablet);
 		Assert.Contains("emit=True", tablet);
 		Assert.Contains("rotateAngle=-90 rotateTouchCount=2", tablet);
+		Assert.Single(GameObject.FindGameObjectsWithTag("Untagged"), go => go.name == "AndroidRawInput");
 	}
 
 	[Fact]

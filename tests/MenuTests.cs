@@ -50,7 +50,11 @@ public class MenuTests
 		Assert.DoesNotContain("scene Tier_3", menu);
 		Assert.Contains("clip=Sounds/mus_background01", menu);
 		Assert.Contains("scene Menu_Main", Play.Run("--no-login", "frames 2", "load Menu_tiers", "click 30 730"));
-		Assert.Contains("scene quake_03", Play.Run("--no-login", "frames 2", "load Menu_tiers", "key 4"));
+		string keys = Play.Run("--no-login", "frames 2", "load Menu_tiers", "key 8", "show MusicManager", "load Menu_tiers", "key 4");
+		Assert.Contains("scene select_03cc", keys);
+		Assert.Contains("clip=Sounds/mus_background04", keys);
+		Assert.Contains("scene quake_03", keys);
+		Assert.DoesNotContain("Exception", keys);
 	}
 
 	[Fact]

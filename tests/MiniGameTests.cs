@@ -10,16 +10,22 @@ public class MiniGameTests
 	public void TheUfoPutDownOnTheChosenTowerWinsOnTheStableOneOnly()
 	{
 		string data = Play.Folder();
-		string stable = Play.In(data, "--no-login", "frames 2", "load select_02cc", "frames 30", "show Ground", "click 512 200", "frames 2", "show Ground",
+		string stable = Play.In(data, "--no-login", "frames 2", "load select_02cc", "frames 30", "show Ground", "click 512 200", "frames 2", "show Ground", "move 220 560", "wait 0.5", "show Arrow_High", "show Arrow_Low/b_ArrowLow",
+			"move 800 500", "wait 0.5", "show Arrow_Low", "show Arrow_High/b_ArrowHigh", "move 512 100", "wait 0.5", "show Arrow_High",
 			"click 282 576", "wait 6.2", "show UFO_active", "screen", "click 512 384", "frames 2");
 		Assert.Contains("Stable  0.46837497, 3", stable);
 		Assert.Contains("horizonOffset=0.039131347 verticalOffset=0.039131347", stable);
+		Assert.Contains("Arrow_High active True tag Untagged position (-3.00, 1.00, 0.00) z 0.0 scale (1.50, 1.50, 1.00)", stable);
+		Assert.Contains("b_ArrowLow active False", stable);
+		Assert.Contains("Arrow_Low active True tag Untagged position (3.00, 1.00, 0.00) z 0.0 scale (1.50, 1.50, 1.00)", stable);
+		Assert.Contains("b_ArrowHigh active False", stable);
+		Assert.Contains("scale (1.00, 1.00, 1.00) children [b_ArrowHigh]\n  Animation enabled=True wrapMode=Default playing=\"bounce_High\" states=[[bounce_High, speed 1]]", stable.Replace("\r", ""));
 		Assert.Contains("ComparisonSelection\tStable", Log(data));
 		Assert.Single(Log(data).Split("ComparisonSelection").Skip(1));
 		Assert.Contains("UFO_active active True tag Untagged position (-3.00, -1.70, 0.00)", stable);
 		Assert.Contains("scene mini_02", stable);
 		string unstable = Play.Run("--no-login", "frames 2", "load select_02cc", "frames 30", "click 742 499", "wait 6.2", "show Sparks", "screen");
-		Assert.Contains("Sparks active True tag Untagged position (3.00, -0.70, 0.00) z 0.0 children [SparkSecondary]\n  ParticleEmitter enabled=True", unstable.Replace("\r", ""));
+		Assert.Contains("Sparks active True tag Untagged position (3.00, -0.70, 0.00) z 0.0 scale (1.00, 1.00, 1.00) children [SparkSecondary]\n  ParticleEmitter enabled=True", unstable.Replace("\r", ""));
 		Assert.Contains("Buttons/next", unstable);
 	}
 
@@ -53,7 +59,7 @@ public class MiniGameTests
 		Assert.Contains("scene build_03", won);
 		string lost = Play.Run("--no-login", "frames 2", "load mini_01", "frames 5", "click 512 576", "frames 30", "show UFO_active", "show Sparks");
 		Assert.Contains("UFO_active active True tag Untagged position (0.00, -0.50, 0.00)", lost);
-		Assert.Contains("Sparks active True tag Untagged position (0.00, -0.50, 0.00) z 0.0 children [SparkSecondary]\n  ParticleEmitter enabled=True", lost.Replace("\r", ""));
+		Assert.Contains("Sparks active True tag Untagged position (0.00, -0.50, 0.00) z 0.0 scale (1.00, 1.00, 1.00) children [SparkSecondary]\n  ParticleEmitter enabled=True", lost.Replace("\r", ""));
 	}
 
 	[Fact]

@@ -30,6 +30,7 @@ public static class Player
 		Runtime.RegisterScenes(Scenes.Names(), Scenes.Build);
 		Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
 		Runtime.LoadNow(0);
+		Frames(1); // as in Unity, scene 0 runs its first frame, where the kept objects are kept, before any input
 		string line;
 		while (!Runtime.QuitRequested && (line = input.ReadLine()) != null)
 		{
@@ -87,8 +88,8 @@ public static class Player
 		if (go == null) { output(name + ": none"); return; }
 		List<string> children = new List<string>();
 		foreach (Transform child in go.transform) children.Add(child.name);
-		output(string.Format("{0} active {1} tag {2} position {3} z {4:0.0} children [{5}]", go.name, go.active, go.tag,
-			go.transform.position, go.transform.eulerAngles.z, string.Join(", ", children)));
+		output(string.Format("{0} active {1} tag {2} position {3} z {4:0.0} scale {5} children [{6}]", go.name, go.active, go.tag,
+			go.transform.position, go.transform.eulerAngles.z, go.transform.localScale, string.Join(", ", children)));
 		foreach (Component c in Runtime.ComponentsOf(go))
 		{
 			if (c is Transform) continue;

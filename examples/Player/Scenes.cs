@@ -72,6 +72,7 @@ public static class Scenes
 				Add<MusicSingleton>(background);
 				Add<Options>(Kept("Options"));
 				if (!login) Add<NeverComeBack>(Make("NeverComeBack"));
+				if (tablet) Add<AndroidRawInput>(Make("AndroidRawInput"));
 				break;
 			case "Menu_Main": Add<MenuMain>(Make("MenuMain")); break;
 			case "Menu_tiers": Add<MenuTiers>(Make("MenuTiers")); break;
@@ -152,7 +153,6 @@ public static class Scenes
 			GameObject touch = Make("TouchEffect");
 			Add<ParticleEmitter>(touch);
 			Add<TouchEffect>(touch);
-			Add<AndroidRawInput>(Make("AndroidRawInput"));
 		}
 		EventCapture();
 		GameObject world = Make("World");
@@ -259,6 +259,15 @@ public static class Scenes
 			TowerBlock("TopTower1", -3, -2.5f, stable.transform, true), TowerBlock("Tower2", 3, -3.5f, unstable.transform),
 			TowerBlock("Tower2", 3, -2.5f, unstable.transform), TowerBlock("TopTower2", 3, -1.5f, unstable.transform, true) })
 			Add<BlockCollision>(block);
+		// What TowerSelect's hover looks for: behind each tower a box tagged Tower that the ray meets beside
+		// the blocks; kinematic and of no mass, so that TheMath may count it among the tower's children.
+		foreach (GameObject tower in new[] { stable, unstable })
+		{
+			GameObject hover = Box("Hover", tower.transform.position.x, tower.transform.position.y, 3, 4, tower.transform);
+			hover.transform.position += Vector3.forward * 2;
+			hover.tag = "Tower";
+			Body(hover, true).mass = 0;
+		}
 		MiniGameUfo();
 		GameObject marks = Make("MarksMiniGame", 0, 1);
 		Make("questionMark_Minigame", 0, 1, marks.transform);

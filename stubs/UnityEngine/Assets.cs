@@ -175,13 +175,18 @@ namespace UnityEngine
 	public enum WrapMode { Default, Once }
 	public enum PlayMode { StopSameLayer, StopAll }
 
-	public sealed class AnimationState { public float speed = 1; }
+	public sealed class AnimationState
+	{
+		public float speed = 1;
+		public override string ToString() { return "speed " + speed; }
+	}
 
 	public sealed class Animation : Behaviour
 	{
 		public WrapMode wrapMode;
 		public string playing;
-		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		/// <summary>The states asked for so far, public for the host to show.</summary>
+		public readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
 		public AnimationState this[string name]
 		{
