@@ -56,8 +56,10 @@ public class LevelTests
 	[Fact]
 	public void TheUfoOnTheTowerInTheGoalWinsOnceEveryCheckpointIsCharged()
 	{
-		string won = Play.Run("--no-login", With(build, twoBlocks, thirdBlock, ufo, new[] { "wait 3", "show Alien", "screen", "click 512 384", "frames 1" }));
+		string won = Play.Run("--no-login", With(build, twoBlocks, thirdBlock, ufo, new[] { "wait 3", "show Alien", "show GoalTrigger", "show World", "screen", "click 512 384", "frames 1" }));
 		Assert.Contains("playing=\"happy\"", won);
+		Assert.Contains("clip=Sounds/sfx_win loop=False volume=1 isPlaying=True", won);
+		Assert.Contains("clip=Sounds/sfx_charging", won);
 		Assert.Contains("Button 448 320 128 128 Buttons/next", won);
 		Assert.Contains("scene quake_01", won);
 		string short_ = Play.Run("--no-login", With(build, twoBlocks, ufo, new[] { "wait 4", "screen" }));
@@ -67,6 +69,8 @@ public class LevelTests
 		Assert.Contains("EarthquakeStart\tTrue\t0.3\tTrue\t0.05", Log(data));
 		Assert.Contains("EndState\tTrue", Log(data));
 		Assert.Single(quake.Split("Buttons/next").Skip(1));
+		string lost = Play.Run("--no-login", With(new[] { "frames 2", "load quake_01", "frames 10" }, twoBlocks.Take(4).ToArray(), thirdBlock, new[] { "press 90 668", "move 666 500", "release 666 500", "wait 9", "show GoalTrigger" }));
+		Assert.Contains("clip=Sounds/sfx_alienSad loop=False volume=1 isPlaying=True", lost);
 	}
 
 	[Fact]
@@ -132,6 +136,8 @@ public class LevelTests
 			twoBlocks, ufo, new[] { "show UFO", "show UFO_lights" }));
 		Assert.Contains("texture=Textures/Alien_6", play);
 		Assert.Contains("clip=_Sounds/sfx_drop loop=False volume=1 isPlaying=True", play);
+		Assert.Contains("clip=Sounds/sfx_alienHit loop=False volume=1 isPlaying=True", play);
+		Assert.Contains("clip=Sounds/sfx_forcefield loop=True volume=1 isPlaying=True", play);
 		Assert.DoesNotContain("CollisionSound", play);
 		Assert.Contains("playing=\"don'thitme!\"", play);
 		Assert.Contains("ForceField active True", play);
@@ -155,16 +161,18 @@ public class LevelTests
 	[Fact]
 	public void TutorialsStepOnAsTheTaskIsDone()
 	{
-		string[] steps = With(new[] { "frames 2", "load s_tutorial_pc", "frames 3", "screen" }, new[] { "press 128 77", "move 666 600", "release 666 600", "wait 3", "screen" },
+		string[] steps = With(new[] { "frames 2", "load s_tutorial_pc", "frames 3", "screen", "show Tutorial" }, new[] { "press 128 77", "move 666 600", "release 666 600", "wait 3", "screen" },
 			new[] { "press 128 77", "move 666 500", "release 666 500", "frames 40" }, thirdBlock, new[] { "wait 3", "screen", "click 800 100", "frames 30", "screen" });
 		string pc = Play.Run("--no-login", steps);
 		Assert.Contains("Texture 108 39 860 610 TutorialAssets/tut01_drag_pc", pc);
 		Assert.Contains("TutorialAssets/tut02_chkpt_pc", pc);
 		Assert.Contains("TutorialAssets/tut03_ufo_pc", pc);
 		Assert.Contains("Window 45 19 935 672", pc);
+		Assert.Contains("clip=Sounds/vo_tut01_drag_pc loop=False volume=1 isPlaying=True", pc);
 		string tablet = Play.Run("--no-login --tablet", steps.Select(c => c.Replace("s_tutorial_pc", "s_tutorial_tablet")).ToArray());
 		Assert.Contains("TutorialAssets/tut01_drag/tut01_drag01", tablet);
 		Assert.Contains("TutorialAssets/tut02_chkpt/tut02_chkpt", tablet);
 		Assert.Contains("TutorialAssets/tut03_ufo/tut03_ufo", tablet);
+		Assert.Contains("clip=Sounds/vo_tut01_drag_tablet loop=False volume=1 isPlaying=True", tablet);
 	}
 }

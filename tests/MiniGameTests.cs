@@ -12,7 +12,7 @@ public class MiniGameTests
 		string data = Play.Folder();
 		string stable = Play.In(data, "--no-login", "frames 2", "load select_02cc", "frames 30", "show Ground", "click 512 200", "frames 2", "show Ground", "move 220 560", "wait 0.5", "show Arrow_High", "show Arrow_Low/b_ArrowLow",
 			"move 800 500", "wait 0.5", "show Arrow_Low", "show Arrow_High/b_ArrowHigh", "move 512 100", "wait 0.5", "show Arrow_High",
-			"click 282 576", "wait 6.2", "show UFO_active", "screen", "click 512 384", "frames 2");
+			"click 282 576", "wait 6.2", "show UFO_active", "show World", "screen", "click 512 384", "frames 2");
 		Assert.Contains("Stable  0.46837497, 3", stable);
 		Assert.Contains("horizonOffset=0.039131347 verticalOffset=0.039131347", stable);
 		Assert.Contains("Arrow_High active True tag Untagged position (-3.00, 1.00, 0.00) z 0.0 scale (1.50, 1.50, 1.00)", stable);
@@ -23,10 +23,12 @@ public class MiniGameTests
 		Assert.Contains("ComparisonSelection\tStable", Log(data));
 		Assert.Single(Log(data).Split("ComparisonSelection").Skip(1));
 		Assert.Contains("UFO_active active True tag Untagged position (-3.00, -1.70, 0.00)", stable);
+		Assert.Contains("clip=Sounds/sfx_minigameCorrect", stable);
 		Assert.Contains("scene mini_02", stable);
-		string unstable = Play.Run("--no-login", "frames 2", "load select_02cc", "frames 30", "click 742 499", "wait 6.2", "show Sparks", "screen");
+		string unstable = Play.Run("--no-login", "frames 2", "load select_02cc", "frames 30", "click 742 499", "wait 6.2", "show Sparks", "show World", "screen");
 		Assert.Contains("Sparks active True tag Untagged position (3.00, -0.70, 0.00) z 0.0 scale (1.00, 1.00, 1.00) children [SparkSecondary]\n  ParticleEmitter enabled=True", unstable.Replace("\r", ""));
 		Assert.Contains("Buttons/next", unstable);
+		Assert.Contains("clip=Sounds/sfx_minigameWrong", unstable);
 	}
 
 	[Fact]
