@@ -153,7 +153,7 @@ public class CheckPointTrigger : MonoBehaviour {
 		// This writes the target onto the prefab, so every later bolt instance inherits it.
 		lighntingBolt.GetComponent<LightningBolt>().target = lighntingTarget;
 		GameObject bolt;
-		if (closestLightOnBlock != null) {
+		if (lightPoint != null) {
 			// try to make it comes from the lightPoint
 			bolt = (GameObject) Instantiate(lighntingBolt,lightPoint.transform.position,Quaternion.identity);
 		} else {

@@ -174,7 +174,7 @@ public class Drag : MonoBehaviour {
 
 		}
 
-		if(springJoint.connectedBody.transform.tag!= "UFO")
+		if(springJoint.connectedBody && springJoint.connectedBody.transform.tag!= "UFO")
 		{
 			springJoint.connectedBody.transform.GetChild(0).renderer.enabled = false;
 		}

@@ -11,7 +11,7 @@ public class Ending_PC : MonoBehaviour {
 	/// <summary>
 	/// The x offset centres a 4:3 area; 1920x1080 gives (1920 - 1440) / 2 = 240.
 	/// </summary>
-	private Rect movieTextRect = new Rect((int)((Screen.width-Screen.height* 4f / 3f)/2f), 0, Screen.width, Screen.height); 
+	private Rect movieTextRect = new Rect((int)((Screen.width-Screen.height* 4f / 3f)/2f), 0, Screen.height* 4f / 3f, Screen.height); 
 	
 	// Calculate button sizes based on screen size
 	private float buttonSize = Screen.height/12;

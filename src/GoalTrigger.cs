@@ -158,6 +158,7 @@ public class GoalTrigger : MonoBehaviour {
 			timer = 0;
 			charged = true;
 			goal.SetGoal(1);
+			Logger.Instance.EndState(true);
             animMrg.WinningAnim();
             PlaySound(sounds[0]);
 			

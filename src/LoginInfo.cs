@@ -168,6 +168,9 @@ public class LoginInfo : MonoBehaviour {
 				print (player.Attributes["startLevel"].Value);
 			}
 		}
+		// The saved progress is the new start that later levels have to pass.
+		startTier = currentTier;
+		startLevel = currentLevel;
 		
 		WriteXml();
 	}

@@ -44,9 +44,9 @@ public class MenuLevels : MonoBehaviour {
 		buttonSize = GameHeight/12;
 		levelButtonSize = GameHeight/(numX*1.6f);
 
-        // Gap between columns; a single column divides by zero.
-        offsetX = (GameWidth*2/3 - levelButtonSize*numX)/(numX-1);
-        offsetY = (GameHeight*2/3 - levelButtonSize*numY)/(numY-1);
+        // Gap between columns and rows; a single column or row has no gap, so it divides by one.
+        offsetX = (GameWidth*2/3 - levelButtonSize*numX)/Math.Max(numX-1, 1);
+        offsetY = (GameHeight*2/3 - levelButtonSize*numY)/Math.Max(numY-1, 1);
 	
 		originX = (int)((Screen.width-GameWidth)/2);
 		_backRect = new Rect(originX , GameHeight - buttonSize*1.1f , buttonSize*1.1f, buttonSize*1.1f);

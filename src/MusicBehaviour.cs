@@ -49,7 +49,7 @@ public class MusicBehaviour : MonoBehaviour
 					source.Pause();
 				}
 				// Play level music when change current level status
-				else if (prevLevel != levelStatus) {
+				else if (levelStatus != 0 && prevLevel != levelStatus) {
 					prevLevel = levelStatus;								
 					audio.Pause();
 					source.Play();

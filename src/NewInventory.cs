@@ -67,8 +67,8 @@ public class NewInventory : MonoBehaviour {
                 if (drop){
 					if (numberOfItems[i] > 0) {
 						numberOfItems[i]--;
-						break;
 					}
+					break;
 				}
 				else {
 					// reset the block positions and states;

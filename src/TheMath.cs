@@ -70,9 +70,14 @@ public class TheMath : MonoBehaviour
     {
         GameObject tower = GameObject.FindGameObjectWithTag(target);
 
-        // Holds the leftmost and rightmost x of the blocks touching the ground. If none touch, it
-        // stays at (+inf, -inf). GetFeet also dereferences the tower without a null check.
+        // Holds the leftmost and rightmost x of the blocks touching the ground. If none touch, or
+        // there is no such tower, it stays at (+inf, -inf).
         float[] feet = new float[2] { float.PositiveInfinity, float.NegativeInfinity };
+
+        if (tower == null)
+        {
+            return feet;
+        }
 
         Transform children = tower.GetComponentInChildren<Transform>();
 
@@ -99,11 +104,16 @@ public class TheMath : MonoBehaviour
         UnityEngine.Vector3 centerOfmass = GetCenterOfMass(target);
         float[] xFeet = GetFeet(target);
         float towerMass = GetTowerMass(target);
+        // With no block on the ground there is no foot edge to tip over, so no height is gained.
+        if (xFeet[0] > xFeet[1])
+        {
+            return 0.0F;
+        }
 
-        // Height of the centre of mass above the floor, compared by absolute values.
-        float Dy = Math.Abs(Math.Abs(floorHeight) - Math.Abs(centerOfmass.y));
-        float Dx1 = Math.Abs(Math.Abs(xFeet[0]) - Math.Abs(centerOfmass.x));
-        float Dx2 = Math.Abs(Math.Abs(xFeet[1]) - Math.Abs(centerOfmass.x));
+        // Height of the centre of mass above the floor, and its distances to the two foot edges.
+        float Dy = Math.Abs(centerOfmass.y - floorHeight);
+        float Dx1 = Math.Abs(xFeet[0] - centerOfmass.x);
+        float Dx2 = Math.Abs(xFeet[1] - centerOfmass.x);
         float Dx = Dx1 < Dx2 ? Dx1 : Dx2;
 
         float distTemp = (float)Math.Sqrt(Dy * Dy + Dx * Dx);

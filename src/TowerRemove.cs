@@ -34,7 +34,8 @@ public class TowerRemove : MonoBehaviour, MiniGame {
 	
 	void Start () 
 	{
-		// Collision logging is turned off for the length of this minigame.
+		// Collision logging is turned off until the first GUI call, so the contacts of the tower
+		// as the minigame starts are not logged.
 		Logger.Instance.SuppressCollisions = true;
 		try
 		{
@@ -136,7 +137,7 @@ public class TowerRemove : MonoBehaviour, MiniGame {
 		}
 	}
 	
-	private void OnGui()
+	private void OnGUI()
 	{
 		Logger.Instance.SuppressCollisions = false;
 	}

@@ -50,11 +50,11 @@ public class TowerSelect : MonoBehaviour , MiniGame {
 		}
 	}
 	
-	private void FixedUpdate()
+	private void Update()
 	{
 		MouseOver();
-		//mouse down to select the tower
-		if(Input.GetMouseButtonDown(0) && !endGame){
+		//mouse down to select the tower, read each frame so that no click is lost; not while paused
+		if(Input.GetMouseButtonDown(0) && !endGame && Time.timeScale > 0){
 			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 			Debug.DrawRay(ray.origin, ray.direction);
 			RaycastHit hit;

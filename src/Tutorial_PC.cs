@@ -350,9 +350,8 @@ public class Tutorial_PC : MonoBehaviour {
 	
 	void MaxWindow()
 	{
-		// The width and height grow until they pass the full size, so the last frame can overshoot
-		// it slightly.
-		if(width > Screen.width / 1.15f && height > Screen.height / 1.2f)
+		// The width and height grow until they reach the full size.
+		if(width >= Screen.width / 1.15f && height >= Screen.height / 1.2f)
 		{
 			return; 
 		}

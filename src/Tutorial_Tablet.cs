@@ -442,7 +442,7 @@ public class Tutorial_Tablet : MonoBehaviour {
 	private void MaxWindow()
 	{		
 		// if original size already reached, then stop transiting
-		if(width > Screen.height * 4f / 3f / 1.15f && height > Screen.height / 1.2f)
+		if(width >= Screen.height * 4f / 3f / 1.15f && height >= Screen.height / 1.2f)
 			return;
 		
 		// change window's size and position

@@ -44,8 +44,8 @@ public class UFOCollision : MonoBehaviour {
 		// do not suppress this statement by "if ..."
 		PlaySound();
 
-		// Contacts with children of a Stable object raise the count, but OnCollisionExit never
-		// lowers it for them, so overlap can stay true after they separate.
+		// Contacts with children of a Stable object raise the count, and OnCollisionExit lowers it
+		// for them again.
 		if(col.transform.parent != null && col.transform.parent.tag.Equals("Stable")){
 			touchCount ++;
 			overlap = true;
@@ -63,9 +63,16 @@ public class UFOCollision : MonoBehaviour {
 	// Called when this object collides with other object (not triggered)
 	private void OnCollisionExit(Collision col)
 	{
+		if(col.transform.parent != null && col.transform.parent.tag.Equals("Stable")){
+			touchCount --;
+			if(touchCount == 0){
+				overlap = false;
+			}
+		}
+
 		if(col.transform.tag == "Blocks" || col.transform.tag == "Tower")
 		{
-			// overlap clears only when every counted block or tower contact has ended.
+			// overlap clears only when every counted contact has ended.
 			touchCount --;
 			if(touchCount == 0){
 				overlap = false;

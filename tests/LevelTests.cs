@@ -83,8 +83,9 @@ public class LevelTests
 		Assert.Contains("atLevel=\"3\"", File.ReadAllText(Path.Combine(data, "StreamingAssets", "levelSequence.xml")));
 		Assert.Contains("Button 171 400 240 240 Buttons/level3", Play.In(data, "--no-login", "frames 2", "load Tier_1", "frames 1", "screen"));
 		string login = Play.Folder();
-		Play.In(login, "", With(new[] { "frames 2", "click 450 365", "type Ann", "click 450 395", "type 101", "click 630 380", "frames 2", "load build_01", "frames 10" }, twoBlocks, thirdBlock, ufo, new[] { "wait 3" }));
-		Assert.Contains("id=\"101\" name=\"Ann\" condition=\"A\" startTier=\"1\" startLevel=\"3\"", File.ReadAllText(Path.Combine(login, "StreamingAssets", "playerIDList.xml")));
+		Play.In(login, "", With(new[] { "frames 2", "click 450 365", "type Ann", "click 450 395", "type 101", "click 630 380", "frames 2", "load quake_01", "frames 10" }, twoBlocks, thirdBlock, ufo,
+			new[] { "wait 7", "load build_01", "frames 10" }, twoBlocks, thirdBlock, ufo, new[] { "wait 3" }));
+		Assert.Contains("id=\"101\" name=\"Ann\" condition=\"A\" startTier=\"1\" startLevel=\"4\"", File.ReadAllText(Path.Combine(login, "StreamingAssets", "playerIDList.xml")));
 	}
 
 	[Fact]
@@ -164,10 +165,10 @@ public class LevelTests
 		string[] steps = With(new[] { "frames 2", "load s_tutorial_pc", "frames 3", "screen", "show Tutorial" }, new[] { "press 128 77", "move 666 600", "release 666 600", "wait 3", "screen" },
 			new[] { "press 128 77", "move 666 500", "release 666 500", "frames 40" }, thirdBlock, new[] { "wait 3", "screen", "click 800 100", "frames 30", "screen" });
 		string pc = Play.Run("--no-login", steps);
-		Assert.Contains("Texture 108 39 860 610 TutorialAssets/tut01_drag_pc", pc);
+		Assert.Contains("Texture 156 39 816 578 TutorialAssets/tut01_drag_pc", pc);
 		Assert.Contains("TutorialAssets/tut02_chkpt_pc", pc);
 		Assert.Contains("TutorialAssets/tut03_ufo_pc", pc);
-		Assert.Contains("Window 45 19 935 672", pc);
+		Assert.Contains("Window 93 19 890 640", pc);
 		Assert.Contains("clip=Sounds/vo_tut01_drag_pc loop=False volume=1 isPlaying=True", pc);
 		string tablet = Play.Run("--no-login --tablet", steps.Select(c => c.Replace("s_tutorial_pc", "s_tutorial_tablet")).ToArray());
 		Assert.Contains("TutorialAssets/tut01_drag/tut01_drag01", tablet);

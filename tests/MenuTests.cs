@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 public class MenuTests
@@ -66,6 +67,12 @@ public class MenuTests
 		Assert.Contains("scene s_tutorial_pc", menu);
 		Assert.DoesNotContain("scene build_01", menu);
 		Assert.Contains("scene Menu_tiers", Play.Run("--no-login", "frames 2", "load Tier_1", "click 30 730"));
+		string data = Play.Folder();
+		Directory.CreateDirectory(Path.Combine(data, "StreamingAssets"));
+		File.WriteAllText(Path.Combine(data, "StreamingAssets", "levelSequence.xml"), "<Sequence><Tier name=\"Tier_1\" order=\"1\" size=\"1\" unlock=\"1\" atLevel=\"1\"><Level order=\"1\">build_01</Level></Tier></Sequence>");
+		string one = Play.In(data, "--no-login", "frames 2", "load Tier_1", "frames 1", "screen", "click 400 350");
+		Assert.Contains("Button 171 128 480 480 Buttons/level1", one);
+		Assert.Contains("scene build_01", one);
 	}
 
 	[Fact]

@@ -1,5 +1,8 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class MiniGameTests
@@ -29,6 +32,67 @@ public class MiniGameTests
 		Assert.Contains("Sparks active True tag Untagged position (3.00, -0.70, 0.00) z 0.0 scale (1.00, 1.00, 1.00) children [SparkSecondary]\n  ParticleEmitter enabled=True", unstable.Replace("\r", ""));
 		Assert.Contains("Buttons/next", unstable);
 		Assert.Contains("clip=Sounds/sfx_minigameWrong", unstable);
+		string early = Play.Run("--no-login", "frames 2", "load select_02cc", "frames 5", "click 282 576", "wait 0.5", "show Ground");
+		Assert.Contains("Stable  0, 3", early);
+		Assert.Contains("horizonOffset=0 verticalOffset=0", early);
+	}
+
+	// Loads a scene that the test builds and returns what the game prints as it runs.
+	static List<string> Load(Action build)
+	{
+		List<string> printed = new List<string>();
+		Runtime.Reset();
+		Application.dataPath = Play.Folder();
+		Runtime.Output = printed.Add;
+		Runtime.RegisterScenes(new[] { "scene" }, name => build());
+		Runtime.LoadNow(0);
+		return printed;
+	}
+
+	static GameObject Box(string name, string tag, float x, float y, float w, float h, Transform parent)
+	{
+		GameObject go = new GameObject(name) { tag = tag };
+		go.transform.parent = parent;
+		go.transform.position = new Vector3(x, y, 0);
+		go.transform.localScale = new Vector3(w, h, 1);
+		go.AddComponent<BoxCollider>();
+		return go;
+	}
+
+	[Fact]
+	public void TheTippingHeightIsMeasuredFromTheFloorAndTheFootEdgesOnEitherSideOfZero()
+	{
+		List<string> printed = Load(() =>
+		{
+			new GameObject("World");
+			GameObject ground = Box("Ground", "Untagged", 0, -1, 14, 1, null);
+			ground.AddComponent<ShakeTheGround>();
+			TheMath math = ground.AddComponent<TheMath>();
+			math.TowerTag1 = math.TowerTag2 = "Stable";
+			GameObject block = Box("Block", "Tower1", 0.5f, 0.5f, 2, 2, new GameObject("Tower01") { tag = "Stable" }.transform);
+			block.AddComponent<Rigidbody>();
+			block.AddComponent<BlockCollision>();
+		});
+		for (int i = 0; i < 15; i++) Runtime.Frame();
+		Assert.Contains("Stable  0.41421354, 1", printed);
+	}
+
+	[Fact]
+	public void TheUfoNoLongerOverlapsOnceItLeavesTheStableTower()
+	{
+		GameObject ufo = null;
+		Load(() =>
+		{
+			Box("TopTower1Block", "TopTower1", 0, 0, 1, 1, new GameObject("Tower01") { tag = "Stable" }.transform);
+			ufo = Box("UFO_active", "Untagged", 0, 0.8f, 1, 0.6f, null);
+			ufo.AddComponent<Rigidbody>();
+			ufo.AddComponent<UFOCollision>();
+		});
+		Runtime.Frame();
+		Assert.True(ufo.GetComponent<UFOCollision>().overlap);
+		ufo.transform.position = new Vector3(3, 3, 0);
+		Runtime.Frame();
+		Assert.False(ufo.GetComponent<UFOCollision>().overlap);
 	}
 
 	[Fact]
@@ -51,7 +115,7 @@ public class MiniGameTests
 	{
 		string data = Play.Folder();
 		string won = Play.In(data, "--no-login", "frames 2", "load mini_01", "frames 5", "click 300 300", "click 435 653", "frames 2", "screen",
-			"click 435 576", "click 589 576", "click 589 653", "frames 3", "show UFO_active", "click 512 384", "frames 2");
+			"click 435 576", "click 589 576", "click 589 653", "frames 3", "show UFO_active", "click 512 384", "frames 10", "press 128 77", "move 666 600", "release 666 600", "frames 40");
 		Assert.Contains("Label 68 51 68 68 Buttons/counter3", won);
 		Assert.Contains("BlockRemoved\tbasicBlock basic (-1.00, -3.50, 0.00) 0.0\n", Log(data).Replace("\r", ""));
 		Assert.Contains("BlocksRemaining\t6", Log(data));
@@ -59,6 +123,7 @@ public class MiniGameTests
 		Assert.Contains("FinalState\tSuccess", Log(data));
 		Assert.Contains("playing=\"take off\"", won);
 		Assert.Contains("scene build_03", won);
+		Assert.Contains("build_03\tObjectCollision\tBlock01", Log(data));
 		string lost = Play.Run("--no-login", "frames 2", "load mini_01", "frames 5", "click 512 576", "frames 30", "show UFO_active", "show Sparks");
 		Assert.Contains("UFO_active active True tag Untagged position (0.00, -0.50, 0.00)", lost);
 		Assert.Contains("Sparks active True tag Untagged position (0.00, -0.50, 0.00) z 0.0 scale (1.00, 1.00, 1.00) children [SparkSecondary]\n  ParticleEmitter enabled=True", lost.Replace("\r", ""));
