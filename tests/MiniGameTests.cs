@@ -49,27 +49,17 @@ public class MiniGameTests
 		return printed;
 	}
 
-	static GameObject Box(string name, string tag, float x, float y, float w, float h, Transform parent)
-	{
-		GameObject go = new GameObject(name) { tag = tag };
-		go.transform.parent = parent;
-		go.transform.position = new Vector3(x, y, 0);
-		go.transform.localScale = new Vector3(w, h, 1);
-		go.AddComponent<BoxCollider>();
-		return go;
-	}
-
 	[Fact]
 	public void TheTippingHeightIsMeasuredFromTheFloorAndTheFootEdgesOnEitherSideOfZero()
 	{
 		List<string> printed = Load(() =>
 		{
 			new GameObject("World");
-			GameObject ground = Box("Ground", "Untagged", 0, -1, 14, 1, null);
+			GameObject ground = Scenes.Box("Ground", 0, -1, 14, 1);
 			ground.AddComponent<ShakeTheGround>();
 			TheMath math = ground.AddComponent<TheMath>();
 			math.TowerTag1 = math.TowerTag2 = "Stable";
-			GameObject block = Box("Block", "Tower1", 0.5f, 0.5f, 2, 2, new GameObject("Tower01") { tag = "Stable" }.transform);
+			GameObject block = Scenes.Box("Block", 0.5f, 0.5f, 2, 2, new GameObject("Tower01") { tag = "Stable" }.transform);
 			block.AddComponent<Rigidbody>();
 			block.AddComponent<BlockCollision>();
 		});
@@ -83,8 +73,8 @@ public class MiniGameTests
 		GameObject ufo = null;
 		Load(() =>
 		{
-			Box("TopTower1Block", "TopTower1", 0, 0, 1, 1, new GameObject("Tower01") { tag = "Stable" }.transform);
-			ufo = Box("UFO_active", "Untagged", 0, 0.8f, 1, 0.6f, null);
+			Scenes.Box("TopTower1Block", 0, 0, 1, 1, new GameObject("Tower01") { tag = "Stable" }.transform).tag = "TopTower1";
+			ufo = Scenes.Box("UFO_active", 0, 0.8f, 1, 0.6f);
 			ufo.AddComponent<Rigidbody>();
 			ufo.AddComponent<UFOCollision>();
 		});

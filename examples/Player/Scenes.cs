@@ -97,7 +97,7 @@ public static class Scenes
 		return camera;
 	}
 
-	static GameObject Box(string name, float x, float y, float w, float h, Transform parent = null, bool trigger = false)
+	public static GameObject Box(string name, float x, float y, float w, float h, Transform parent = null, bool trigger = false)
 	{
 		GameObject go = Make(name, x, y, parent);
 		go.transform.localScale = new Vector3(w, h, 1);
