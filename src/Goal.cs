@@ -6,17 +6,17 @@ using UnityEngine;
 /// </summary>
 public class Goal : MonoBehaviour {
 	private int reachGoal = 0;
-	private ScreenCapture doog;
+	private ScreenCapture screenCapture;
 	private GUIInGame gui;
 	public bool isSkipAnyway = false;
 		
 	// Use this for initialization
 	void Start () {
 		gui = GameObject.Find("GUIInGame").GetComponent<GUIInGame>();
-		// A missing EventCapture throws here, which leaves doog null; the catches in SetGoal then
-		// skip screenshots.
+		// A missing EventCapture throws here, which leaves screenCapture null; the catches in SetGoal
+		// then skip screenshots.
 		try {
-			doog = GameObject.Find("EventCapture").GetComponent<ScreenCapture>();
+			screenCapture = GameObject.Find("EventCapture").GetComponent<ScreenCapture>();
 		} catch (System.NullReferenceException) {
 			print ("ignore capture data");
 		}
@@ -26,7 +26,7 @@ public class Goal : MonoBehaviour {
 		reachGoal = goalStatus;
 		if (goalStatus == 1) {
 			try {
-				doog.ScreenShotPNG("Win");
+				screenCapture.ScreenShotPNG("Win");
 			} catch (System.NullReferenceException) {
 				print ("ignore capture data");
 			}
@@ -34,7 +34,7 @@ public class Goal : MonoBehaviour {
 		}
 		if (goalStatus == 2) {
 			try {
-				doog.ScreenShotPNG("Lost");
+				screenCapture.ScreenShotPNG("Lost");
 			} catch (System.NullReferenceException) {
 				print ("ignore sound state ");
 			}

@@ -5,7 +5,7 @@ public class TowerRemove : MonoBehaviour, MiniGame {
 	
 	public int numberBlocks = 16;
 	// get next level data from screenshot
-	private ScreenCapture doog; 
+	private ScreenCapture screenCapture; 
 	
 	private GameObject ufo;
 	
@@ -40,8 +40,8 @@ public class TowerRemove : MonoBehaviour, MiniGame {
 		try
 		{
 			// The screenshot capture object is optional; if it is missing, the lookup's exception
-			// is caught and doog stays null.
-			doog = GameObject.Find("EventCapture").GetComponent<ScreenCapture>();
+			// is caught and screenCapture stays null.
+			screenCapture = GameObject.Find("EventCapture").GetComponent<ScreenCapture>();
 		}
 		catch(System.NullReferenceException)
 		{
@@ -119,9 +119,9 @@ public class TowerRemove : MonoBehaviour, MiniGame {
 			//save screenshot w/filename is # of blocks left
 			try
 		    {
-				// The screenshot file is named after the number of blocks left; a null doog is
-				// caught and ignored.
-				doog.ScreenShotPNG (numberBlocks.ToString ());
+				// The screenshot file is named after the number of blocks left; a null screenCapture
+				// is caught and ignored.
+				screenCapture.ScreenShotPNG (numberBlocks.ToString ());
 			}
 			catch(System.NullReferenceException)
 			{
