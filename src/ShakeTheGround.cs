@@ -178,14 +178,14 @@ public class ShakeTheGround : MonoBehaviour
 			{
 				// The "+","-","-","+" pattern returns to the start every four slots, so a whole
 				// number of cycles leaves no net offset.
-				int x = i % nextMove.Length;
+				int index = i % nextMove.Length;
 				
-				if(nextMove[x] == "+")
+				if(nextMove[index] == "+")
 				{
 					obj.position = obj.position + horiVector;
 					wholeCicle += horiVector.x;
 				}
-				if(nextMove[x] == "-")
+				if(nextMove[index] == "-")
 				{
 					obj.position = obj.position - horiVector;
 					// Both directions add the same positive value, so wholeCicle sums the absolute
@@ -203,13 +203,13 @@ public class ShakeTheGround : MonoBehaviour
 		{
 			if(timeListV[i] < timer && timer < timeListV[i+1])
 			{
-				int x = i % nextMove.Length;
+				int index = i % nextMove.Length;
 				
-				if(nextMove[x] == "+")
+				if(nextMove[index] == "+")
 				{
 					obj.position = obj.position + vertVector;
 				}
-				if(nextMove[x] == "-")
+				if(nextMove[index] == "-")
 				{
 					obj.position = obj.position - vertVector;
 				}
@@ -227,14 +227,14 @@ public class ShakeTheGround : MonoBehaviour
 		{
 			if(timeListCameraH[i] < timer && timer < timeListCameraH[i+1])
 			{
-				int z = i % nextMove.Length;
+				int index = i % nextMove.Length;
 				
-				if(nextMove[z] == "+")
+				if(nextMove[index] == "+")
 				{
 					
 					camera.position = camera.position + new Vector3(cameraX,cameraY,0);
 				}
-				if(nextMove[z] == "-")
+				if(nextMove[index] == "-")
 				{
 					camera.position = camera.position - new Vector3(cameraX,cameraY,0);
 				}
