@@ -172,11 +172,11 @@ public class GoalTrigger : MonoBehaviour {
 	/// Returns false only if the UFO is more than 3 units away and more than 1 unit below; 4 units
 	/// to the side at the same height still wins.
 	/// </summary>
-	bool WinByDistance(Vector3 oldDis){
+	bool WinByDistance(Vector3 goalPosition){
 		Vector3 dis = new Vector3(0, 0, 0);
 		float disY = 0;
-		dis = oldDis - ufo.transform.position;
-		disY = oldDis.y - ufo.transform.position.y;
+		dis = goalPosition - ufo.transform.position;
+		disY = goalPosition.y - ufo.transform.position.y;
 		if (dis.magnitude > 3 && disY > 1 ){
 			return false;
 		}
