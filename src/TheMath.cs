@@ -23,10 +23,10 @@ public class TheMath : MonoBehaviour
         Invoke("setEarthquakeDistance", 0.25f);
     }
 
-    private UnityEngine.Vector3 GetCenterOfMass(string target)
+    private Vector3 GetCenterOfMass(string target)
     {
         GameObject tower = GameObject.FindGameObjectWithTag(target);
-        UnityEngine.Vector3 centerofMass = UnityEngine.Vector3.zero;
+        Vector3 centerofMass = Vector3.zero;
         float mass = 0.0F;
         if (tower != null)
         {
@@ -44,7 +44,7 @@ public class TheMath : MonoBehaviour
             centerofMass /= mass;
             return centerofMass;
         }
-        return UnityEngine.Vector3.zero;
+        return Vector3.zero;
     }
 
     private float GetTowerMass(string target)
@@ -101,7 +101,7 @@ public class TheMath : MonoBehaviour
     public float CalcEr(string target)
     {
 
-        UnityEngine.Vector3 centerOfmass = GetCenterOfMass(target);
+        Vector3 centerOfmass = GetCenterOfMass(target);
         float[] xFeet = GetFeet(target);
         float towerMass = GetTowerMass(target);
         // With no block on the ground there is no foot edge to tip over, so no height is gained.
@@ -136,8 +136,8 @@ public class TheMath : MonoBehaviour
         float mass1 = GetTowerMass(TowerTag1);
         float mass2 = GetTowerMass(TowerTag2);
 
-        UnityEngine.MonoBehaviour.print(TowerTag1 + "  " + ER1 + ", " + mass1);
-        UnityEngine.MonoBehaviour.print(TowerTag2 + "  " + ER2 + ", " + mass2);
+        print(TowerTag1 + "  " + ER1 + ", " + mass1);
+        print(TowerTag2 + "  " + ER2 + ", " + mass2);
 
         float amplitudeDur = ground.GetComponent<ShakeTheGround>().shakeTime;
         float Vdx = 3.5f; // m/sec
