@@ -119,7 +119,7 @@ public class Drag : MonoBehaviour {
 			// The dragger is created once and reused for every later grab; it is kinematic so only
 			// this script moves it.
 			GameObject go = new GameObject("Rigidbody dragger");
-			Rigidbody body = go.AddComponent<Rigidbody> () as Rigidbody;
+			Rigidbody body = go.AddComponent<Rigidbody> ();
 			springJoint = go.AddComponent<SpringJoint> ();
 			body.isKinematic = true;
 		}

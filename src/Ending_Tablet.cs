@@ -74,8 +74,8 @@ public class Ending_Tablet : MonoBehaviour {
 	/// 3, timePass 3.2 and timer 4.5, the step is 0.6 and the image is 2 + 2 = 4.
 	/// </summary>
 	void PlayMovie(int start, int length, float time, float timePass){
-		offset = time/((float)length);
-		int _imgIndex = (int)(((float)timer-(float)timePass)/(float)offset);
+		offset = time/length;
+		int _imgIndex = (int)((timer-timePass)/offset);
 		endingMovie = images[start + _imgIndex];
 	}
 	

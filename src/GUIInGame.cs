@@ -211,7 +211,7 @@ public class GUIInGame : MonoBehaviour {
 		
 		// Shows blocks left above the minimum tower, plus one, clamped to the range of loaded
 		// counter textures.
-		GUI.Label(new Rect(GameWidth/15, GameHeight/15, counterIconSize*2, counterIconSize*2), counterTex[Mathf.Clamp(towerRemove.numberBlocks-towerRemove.numberMinimumTower+1, 0, (int)maxCounter - 1)],counterStyle);
+		GUI.Label(new Rect(GameWidth/15, GameHeight/15, counterIconSize*2, counterIconSize*2), counterTex[Mathf.Clamp(towerRemove.numberBlocks-towerRemove.numberMinimumTower+1, 0, maxCounter - 1)],counterStyle);
 
 	
 	}

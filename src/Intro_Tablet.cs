@@ -61,8 +61,8 @@ public class Intro_Tablet : MonoBehaviour {
 	/// 12 + 3 = 15.
 	/// </summary>
 	void PlayMovie(int start, int length, float time, float timePass){
-		offset = time/((float)length);
-		int _imgIndex = (int)(((float)timer-(float)timePass)/(float)offset);
+		offset = time/length;
+		int _imgIndex = (int)((timer-timePass)/offset);
 		introMovie = images[start + _imgIndex];
 	}
 	

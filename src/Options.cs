@@ -174,12 +174,12 @@ public class Options : MonoBehaviour {
 			
 			// ChangeSound must run before the flag toggles, because it reads soundFlag and flag 1
 			// still means "currently on".
-			if(GUI.Button(new Rect(x1, y1, (float)(Screen.height / 12), (float)(Screen.height / 12)), soundTex[soundFlag])){
+			if(GUI.Button(new Rect(x1, y1, Screen.height / 12, Screen.height / 12), soundTex[soundFlag])){
 				ChangeSound(soundFlag);
 				soundFlag = (soundFlag + 1 ) % 2;
 			}
 			
-			if(GUI.Button(new Rect(x2, y1, (float)(Screen.height / 12), (float)(Screen.height / 12)), musicTex[musicFlag])){
+			if(GUI.Button(new Rect(x2, y1, Screen.height / 12, Screen.height / 12), musicTex[musicFlag])){
 				PlayMusic(musicFlag);
 				musicFlag = (musicFlag + 1) % 2;
 			}

@@ -296,7 +296,7 @@ public class Tutorial_PC : MonoBehaviour {
 	
 	void UpdateMouseClickInWindow()
 	{ 
-		Vector2 mousePos = (Vector2)Input.mousePosition;
+		Vector2 mousePos = Input.mousePosition;
 		// Mouse y counts up from the bottom, but GUI rects count from the top, so y is flipped
 		// before the Contains test.
 		mousePos.y = Screen.height - Input.mousePosition.y;
