@@ -382,8 +382,7 @@ public class SequenceLoader : MonoBehaviour {
 	// Fetches the name of the first level in the last tier.
 	public string GetFinalTierLevelOne(){
 		int lastTierIndex = tierOrder.Length - 1;
-		string lastTierLevelFirst = levelsOrder[lastTierIndex][0];
-		return lastTierLevelFirst;
+		return levelsOrder[lastTierIndex][0];
 	}
 
 }

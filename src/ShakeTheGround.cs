@@ -291,9 +291,7 @@ public class ShakeTheGround : MonoBehaviour
 		{
 			// A missing MusicManager or MusicBehaviour causes a NullReferenceException, which is
 			// caught so the shake goes on without sound.
-			MusicBehaviour music = GameObject.Find("MusicManager").GetComponent<MusicBehaviour>();
-			bool soundState = music.sound;
-			if(soundState == true && sound)
+			if(GameObject.Find("MusicManager").GetComponent<MusicBehaviour>().sound == true && sound)
 			{
 				source.clip = sound;
 				source.volume = soundVolume;

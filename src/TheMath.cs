@@ -103,7 +103,6 @@ public class TheMath : MonoBehaviour
 
         Vector3 centerOfmass = GetCenterOfMass(target);
         float[] xFeet = GetFeet(target);
-        float towerMass = GetTowerMass(target);
         // With no block on the ground there is no foot edge to tip over, so no height is gained.
         if (xFeet[0] > xFeet[1])
         {
@@ -121,9 +120,7 @@ public class TheMath : MonoBehaviour
 
         // Height gain of the centre of mass when the tower tips over its nearest foot edge. For
         // example, Dy 4 and Dx 3 give a distance of 5, so the result is 1.
-        float earthqauekDistanceTowerR = distTemp - Dy;
-
-        return earthqauekDistanceTowerR;
+        return distTemp - Dy;
     }
 
     public void setEarthquakeDistance()
