@@ -52,7 +52,7 @@ public class GoalTrigger : MonoBehaviour {
 		if (startShake) { // earthquake part
 			// Judging runs only while the status is 0, so once SetGoal sets 1 or 2 nothing more
 			// happens here.
-			if (goal.GetGoalStatus() == 0) {
+			if (goal.GetGoalStatus() == GoalStatus.NONE) {
 				shakeTimer += Time.deltaTime;
 				if (shakeTimer < 3f){
 					if (checkPointlist != null){
@@ -116,7 +116,7 @@ public class GoalTrigger : MonoBehaviour {
 			return;
 		}
 
-		if (goal.GetGoalStatus() == 0 && charged == false)	{
+		if (goal.GetGoalStatus() == GoalStatus.NONE && charged == false)	{
 			// A timer of 0 marks the first charging frame, so the animation and effects start once
 			// per attempt.
 			if (timer == 0){

@@ -209,7 +209,7 @@ public class Tutorial_PC : MonoBehaviour {
 			Goal goal = GameObject.Find("Goal").GetComponent<Goal>();
 			GoalTrigger goalTrigger = GameObject.Find("GoalTrigger").GetComponent<GoalTrigger>();
 			
-			if(goal.GetGoalStatus() == 0 && !goalTrigger.charged && goalTrigger.touch)
+			if(goal.GetGoalStatus() == GoalStatus.NONE && !goalTrigger.charged && goalTrigger.touch)
 			{
 				step = 7;
 				WaitAndDo(1.0f);
@@ -252,7 +252,7 @@ public class Tutorial_PC : MonoBehaviour {
 			Goal goal = GameObject.Find("Goal").GetComponent<Goal>();
 			// This loops back to step 6 until the goal status is nonzero or the rotate video has
 			// been shown.
-			if(goal.GetGoalStatus() == 0 && movie != movies[3])
+			if(goal.GetGoalStatus() == GoalStatus.NONE && movie != movies[3])
 			{
 				step = 6;
 			}
